@@ -1,0 +1,765 @@
+namespace BeldaZa.Testing
+{
+    using System;
+    using BeldaZa.Support;
+    using System.Windows.Forms;
+    using System.Text;
+    
+    public class TestMsg : Message
+    {
+        private Random badvalues = new Random();
+
+        public TestMsg(Main caller)
+            : base(caller)
+        {
+            badvalues.Next();
+        }
+
+        public byte[] SendBadRange()
+        {
+            byte[] data = new byte[2];
+            byte[] num = Encoding.ASCII.GetBytes(99.ToString());
+            PackDataStart(ref data, Convert.ToByte('D'), num);
+            EncodeData(ref data);
+            return data;
+        }
+
+        public byte[] SendBadRange2()
+        {
+            byte[] data = new byte[2];
+            byte[] num = Encoding.ASCII.GetBytes(32010.ToString());
+            PackDataStart(ref data, Convert.ToByte('R'), num);
+            EncodeData(ref data);
+            return data;
+        }
+
+        public byte[] SendBadCommand()
+        {
+            byte[] data = new byte[1];
+            data[0] = Convert.ToByte('a');
+            EncodeData(ref data);
+            return data;
+        }
+
+        public byte[] SendBadCommand2()
+        {
+            byte[] data = new byte[1];
+            data[0] = Convert.ToByte('&');
+            EncodeData(ref data);
+            return data;
+        }
+
+        public byte[] SendBadChecksum()
+        {
+            byte[] data = new byte[1];
+            data[0] = Convert.ToByte('p');
+            EncodeData(ref data);
+            data[3] ^= 90;
+            return data;
+        }
+
+        public byte[] SendBadRawRandomData()
+        {
+            byte[] data = new byte[45];
+            byte[] TempByte = new byte[20];
+            badvalues.NextBytes(TempByte);
+            byte[] buffer2 = new byte[1];
+            buffer2[0] = Convert.ToByte('v');
+            EncodeData(ref buffer2);
+            for (int i = 0; i < 20; i++)
+            {
+                data[i] = (byte)TempByte[i];
+                data[i + 25] = (byte)TempByte[i];
+                if (i < 5)
+                {
+                    data[20 + i] = buffer2[i];
+                }
+            }
+            return data;
+        }
+
+        public bool RunTests()
+        {
+            try
+            {
+                this.Consts();
+                this.GenericDecodeMsgs();
+                this.EncodingMessages();
+                this.DecodingMsg();
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message, "ERROR");
+                return false;
+            }
+            return true;
+        }
+
+        private void Consts()
+        {
+            if (0x76 != Convert.ToByte('v'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x57 != Convert.ToByte('W'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x44 != Convert.ToByte('D'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (100 != Convert.ToByte('d'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x52 != Convert.ToByte('R'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (80 != Convert.ToByte('P'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x70 != Convert.ToByte('p'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x43 != Convert.ToByte('C'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x63 != Convert.ToByte('c'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x53 != Convert.ToByte('S'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x73 != Convert.ToByte('s'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (90 != Convert.ToByte('Z'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x7a != Convert.ToByte('z'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x55 != Convert.ToByte('U'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x54 != Convert.ToByte('T'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x45 != Convert.ToByte('E'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x65 != Convert.ToByte('e'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x4e != Convert.ToByte('N'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x58 != Convert.ToByte('X'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x63 != Convert.ToByte('c'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (60 != Convert.ToByte('<'))
+            {
+                throw new Exception("Failed const test");
+            }
+            if (0x3e != Convert.ToByte('>'))
+            {
+                throw new Exception("Failed const test");
+            }
+        }
+
+        private void GenericDecodeMsgs()
+        {
+            string text = "This is the string to be converted";
+            byte[] msg = Encoding.ASCII.GetBytes("X" + text);
+            if (RX_Generic_Str(msg) != text)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+
+            msg = Encoding.ASCII.GetBytes("V" + OK_STR);
+            if (!RX_Generic_Bool(msg))
+            {
+                throw new Exception("Failed generic decode test");
+            }
+            msg = Encoding.ASCII.GetBytes("Z" + "OK");
+            if (RX_Generic_Bool(msg))
+            {
+                throw new Exception("Failed generic decode test");
+            }
+            msg = Encoding.ASCII.GetBytes("Z" + "_O");
+            if (RX_Generic_Bool(msg))
+            {
+                throw new Exception("Failed generic decode test");
+            }
+
+            msg = Encoding.ASCII.GetBytes("V" + "1");
+            if (RX_Generic_Int(msg) != 1)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+            msg = Encoding.ASCII.GetBytes("B" + "12345");
+            if (RX_Generic_Int(msg) != 12345)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+
+            msg = Encoding.ASCII.GetBytes("V" + "1,2,3,4,5");
+            int pos = 1;
+            for (int expected = 1; expected <= 5; expected++)
+            {
+                if (RX_Generic_IntCommas(msg, ref pos) != expected)
+                {
+                    throw new Exception("Failed generic decode test");
+                }
+            }
+
+            msg = Encoding.ASCII.GetBytes("B" + "45,7890");
+            pos = 1;
+            if (RX_Generic_IntCommas(msg, ref pos) != 45)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+            if (RX_Generic_IntCommas(msg, ref pos) != 7890)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+
+            msg = Encoding.ASCII.GetBytes("A" + "12.3456");
+            if (RX_Generic_Double(msg) != 12.3456)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+
+            msg = Encoding.ASCII.GetBytes("Z" + "123,78.90");
+            pos = 1;
+            if (RX_Generic_IntCommas(msg, ref pos) != 123)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+            if (RX_Generic_DoubleCommas(msg, ref pos) != 78.9)
+            {
+                throw new Exception("Failed generic decode test");
+            }
+        }
+
+        public void EncodingMessages()
+        {
+            bool state = true;
+            byte[] junk = new byte[] { 1, 2, 3, 4, 5 };
+            byte[] msg = new byte[1];
+            int pos;
+            int value;
+
+            TX_VersionGet();
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            if (msg[0] != Convert.ToByte('v'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+
+            byte[] update = new byte[2];
+            update[0] = Convert.ToByte('U');
+            update[1] = Convert.ToByte(state ? '1' : '0');
+            InsertIntoOutBuffer(update);
+            for (int attempt = 0; attempt < 3; attempt++)
+            {
+                if (RX_ExtractMsg(ref msg))
+                {
+                    throw new Exception("Failed generic encode test");
+                }
+            }
+
+            InsertIntoOutBuffer(junk);
+            InsertIntoOutBuffer(junk);
+            InsertIntoOutBuffer(junk);
+            CopyOutToIn();
+            for (int attempt = 0; attempt < 2; attempt++)
+            {
+                if (RX_ExtractMsg(ref msg))
+                {
+                    throw new Exception("Failed generic encode test");
+                }
+            }
+
+            InsertIntoOutBuffer(junk);
+            TX_DelaySet(123, '+');
+            InsertIntoOutBuffer(junk);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed delay encode test");
+            }
+            if (msg[0] != Convert.ToByte('D'))
+            {
+                throw new Exception("Failed delay encode test");
+            }
+            pos = 1;
+            value = RX_Generic_IntCommas(msg, ref pos);
+            if (value != 123)
+            {
+                throw new Exception("Failed delay encode test");
+            }
+            if (Convert.ToChar(msg[pos]) != '+')
+            {
+                throw new Exception("Failed delay encode test");
+            }
+            if (msg[1] != Convert.ToByte('1'))
+            {
+                throw new Exception("Failed delay encode test");
+            }
+
+            TX_DelayGet(31456);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed delay encode test");
+            }
+            if (msg[0] != Convert.ToByte('d'))
+            {
+                throw new Exception("Failed delay encode test");
+            }
+            pos = 1;
+            value = RX_Generic_IntCommas(msg, ref pos);
+            if (value != 31456)
+            {
+                throw new Exception("Failed delay encode test");
+            }
+
+            TX_Run(32000);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed run encode test");
+            }
+            if (msg[0] != Convert.ToByte('R'))
+            {
+                throw new Exception("Failed run encode test");
+            }
+            value = RX_Generic_Int(msg);
+            if (value != 32000)
+            {
+                throw new Exception("Failed run encode test");
+            }
+
+            TX_Stop();
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed Stop encode test");
+            }
+            if (msg[0] != Convert.ToByte('X'))
+            {
+                throw new Exception("Failed Stop encode test");
+            }
+
+            TX_SerialNumber(1234);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed serial number encode test");
+            }
+            if (msg[0] != Convert.ToByte('N'))
+            {
+                throw new Exception("Failed serial number encode test");
+            }
+            value = RX_Generic_Int(msg);
+            if (value != 1234)
+            {
+                throw new Exception("Failed serial number encode test");
+            }
+
+            TX_PressureSet(9090);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed PRESSURE encode test");
+            }
+            if (msg[0] != Convert.ToByte('P'))
+            {
+                throw new Exception("Failed PRESSURE encode test");
+            }
+            pos = 1;
+            value = RX_Generic_IntCommas(msg, ref pos);
+            if (value != 9090)
+            {
+                throw new Exception("Failed PRESSURE encode test");
+            }
+
+            TX_PressureGet();
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed PRESSURE encode test");
+            }
+            if (msg[0] != Convert.ToByte('p'))
+            {
+                throw new Exception("Failed PRESSURE encode test");
+            }
+
+            TX_CalibrationSet(120.34);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed CALIBRATION encode test");
+            }
+            if (msg[0] != Convert.ToByte('C'))
+            {
+                throw new Exception("Failed CALIBRATION encode test");
+            }
+            if (RX_Generic_Double(msg) != 120.34)
+            {
+                throw new Exception("Failed generic encode test");
+            }
+
+            TX_CalibrationGet();
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed CALIBRATION encode test");
+            }
+            if (msg[0] != Convert.ToByte('c'))
+            {
+                throw new Exception("Failed CALIBRATION encode test");
+            }
+
+            int[] firstValues = new int[8];
+            int[] secondValues = new int[8];
+            for (int n = 0; n < 8; n++)
+            {
+                firstValues[n] = n * 3 + 6;
+                secondValues[n] = n * 2 - 6;
+            }
+            TX_SequenceSet(1, 2, 3, firstValues, secondValues);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('S'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            pos = 1;
+            for (int expected = 1; expected <= 3; expected++)
+            {
+                if (RX_Generic_IntCommas(msg, ref pos) != expected)
+                {
+                    throw new Exception("Failed generic encode test");
+                }
+            }
+            for (int n = 0; n < 8; n++)
+            {
+                if (RX_Generic_IntCommas(msg, ref pos) != firstValues[n])
+                {
+                    throw new Exception("Failed generic encode test");
+                }
+                if (RX_Generic_IntCommas(msg, ref pos) != secondValues[n])
+                {
+                    throw new Exception("Failed generic encode test");
+                }
+            }
+
+            TX_SequenceGet(4321);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('s'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            pos = 1;
+            if (RX_Generic_IntCommas(msg, ref pos) != 4321)
+            {
+                throw new Exception("Failed generic encode test");
+            }
+
+            bool[] onOff = new bool[25];
+            for (int n = 0; n < 25; n++)
+            {
+                onOff[n] = (n % 2 == 1);
+            }
+            TX_SeriesSet(onOff);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('Z'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            pos = 1;
+            for (int n = 0; n < 25; n++)
+            {
+                state = (RX_Generic_IntCommas(msg, ref pos) == 1);
+                if (state != onOff[n])
+                {
+                    throw new Exception("Failed generic encode test");
+                }
+            }
+
+            TX_SeriesGet();
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('z'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+
+            TX_SequenceUpdatesGet(true);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('U'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            if (msg[1] != Convert.ToByte('1'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+
+            TX_Tune(true, 75);
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('T'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            if (msg[1] != Convert.ToByte('1'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+            pos = 3;
+            if (RX_Generic_IntCommas(msg, ref pos) != 75)
+            {
+                throw new Exception("Failed generic encode test");
+            }
+
+            msg = new byte[1];
+            TX_ErrorGet();
+            CopyOutToIn();
+            if (!RX_ExtractMsg(ref msg))
+            {
+                throw new Exception("Failed generic encode test");
+            }
+            if (msg[0] != Convert.ToByte('E'))
+            {
+                throw new Exception("Failed version encode test");
+            }
+        }
+
+        public void DecodingMsg()
+        {
+            _parsed.Clear();
+
+            byte[] data = new byte[5];
+            data[0] = Convert.ToByte('v');
+            data[1] = Convert.ToByte('A');
+            data[2] = Convert.ToByte('1');
+            data[3] = Convert.ToByte('2');
+            data[4] = Convert.ToByte('3');
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+
+            data = new byte[1];
+            string badText = "9XO";
+            byte[] ok = Encoding.ASCII.GetBytes(OK_STR.ToString());
+            byte[] bad = Encoding.ASCII.GetBytes(badText);
+
+            PackDataStart(ref data, Convert.ToByte('R'), ok);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            PackDataStart(ref data, Convert.ToByte('D'), ok);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            PackDataStart(ref data, Convert.ToByte('C'), ok);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+
+            DecodeThisOk(Convert.ToByte('P'));
+            DecodeThisOk(Convert.ToByte('G'));
+            DecodeThisOk(Convert.ToByte('F'));
+            DecodeThisOk(Convert.ToByte('B'));
+            DecodeThisOk(Convert.ToByte('S'));
+            DecodeThisOk(Convert.ToByte('T'));
+            DecodeThisOk(Convert.ToByte('Z'));
+            DecodeThisOk(Convert.ToByte('W'));
+            DecodeThisOk(Convert.ToByte('N'));
+
+            PackDataStart(ref data, Convert.ToByte('Z'), bad);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            PackDataStart(ref data, Convert.ToByte('1'), bad);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+
+            byte[] num = Encoding.ASCII.GetBytes("123");
+            PackDataStart(ref data, Convert.ToByte('d'), num);
+            EncodeData(ref data);
+            InBuffer(data);
+            num = Encoding.ASCII.GetBytes("12.34");
+            PackDataStart(ref data, Convert.ToByte('p'), num);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            RX_Process();
+            RX_Process();
+            RX_Process();
+
+            num = Encoding.ASCII.GetBytes("123");
+            byte[] nextNum = Encoding.ASCII.GetBytes("456");
+            PackDataStart(ref data, Convert.ToByte('U'), num);
+            PackDataAddNextNum(ref data, nextNum);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            RX_Process();
+            RX_Process();
+            RX_Process();
+
+            num = new byte[200];
+            for (int i = 0; i < 100; i++)
+            {
+                num[i * 2] = (byte)i;
+            }
+            PackDataStart(ref data, Convert.ToByte('W'), num);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            RX_Process();
+            RX_Process();
+            RX_Process();
+
+            num = Encoding.ASCII.GetBytes("3");
+            nextNum = Encoding.ASCII.GetBytes("1010");
+            PackDataStart(ref data, Convert.ToByte('s'), num);
+            PackDataAddNextNum(ref data, nextNum);
+            int[] firstValues = new int[8];
+            int[] secondValues = new int[8];
+            for (int i = 0; i < 8; i++)
+            {
+                firstValues[i] = i * 10;
+                secondValues[i] = firstValues[i] + 123;
+                nextNum = Encoding.ASCII.GetBytes(firstValues[i].ToString());
+                PackDataAddNextNum(ref data, nextNum);
+                nextNum = Encoding.ASCII.GetBytes(secondValues[i].ToString());
+                PackDataAddNextNum(ref data, nextNum);
+            }
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            RX_Process();
+            RX_Process();
+            RX_Process();
+
+            num = Encoding.ASCII.GetBytes("0");
+            PackDataStart(ref data, Convert.ToByte('z'), num);
+            for (int i = 1; i < 25; i++)
+            {
+                char onOff = (i % 2 == 1) ? '1' : '0';
+                nextNum = Encoding.ASCII.GetBytes(onOff.ToString());
+                PackDataAddNextNum(ref data, nextNum);
+            }
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+            RX_Process();
+            RX_Process();
+            RX_Process();
+
+            num = Encoding.ASCII.GetBytes("175");
+            nextNum = Encoding.ASCII.GetBytes("1.55");
+            PackDataStart(ref data, Convert.ToByte('c'), num);
+            PackDataAddNextNum(ref data, nextNum);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+
+            num = Encoding.ASCII.GetBytes(2.ToString());
+            PackDataStart(ref data, Convert.ToByte('E'), num);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+
+            num = Encoding.ASCII.GetBytes(1.ToString());
+            PackDataStart(ref data, Convert.ToByte('e'), num);
+            EncodeData(ref data);
+            InBuffer(data);
+            RX_Process();
+        }
+
+        private void DecodeThisOk(byte type)
+        {
+            byte[] buffer = new byte[5];
+            byte[] num = Encoding.ASCII.GetBytes(OK_STR.ToString());
+            PackDataStart(ref buffer, type, num);
+            EncodeData(ref buffer);
+            InBuffer(buffer);
+            RX_Process();
+        }
+
+        public bool ExtractMsg(ref byte[] data)
+        {
+            return RX_ExtractMsg(ref data);
+        }
+
+        public void CopyOutToIn()
+        {
+            bool flag = true;
+            byte[] data = new byte[1];
+            while (flag)
+            {
+                int num = OutBuffer(ref data);
+                if (num == 0)
+                {
+                    flag = false;
+                }
+                else
+                {
+                    InBuffer(data);
+                }
+            }
+        }
+    }
+}
