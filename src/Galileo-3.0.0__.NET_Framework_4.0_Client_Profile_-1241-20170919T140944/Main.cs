@@ -183,7 +183,7 @@ namespace BeldaZa
         private System.Windows.Forms.Label lblTTLFileName;
 
         public CommThread       _CommThread;
-        public Message          _Msg;
+        public Support.Message  _Msg;
         public StateMachine     _SM;
         public Drawing          _Drawing;
         public TestMsg          _TestMsg;

@@ -430,7 +430,7 @@ namespace BeldaZa
 
                 step = "[Starting Comm Port]";
 				// start the message processing thread capability
-				_Msg = new Message(this);	// start the message machine
+				_Msg = new Support.Message(this);	// start the message machine
 				_CommThread = new CommThread(this, _Msg, _Config.Baud.ToString(),
 						_Config.Parity, 
 						_Config.Stopbits.ToString(),

@@ -5,7 +5,7 @@ namespace BeldaZa.Testing
     using System.Windows.Forms;
     using System.Text;
     
-    public class TestMsg : Message
+    public class TestMsg : Support.Message
     {
         private Random badvalues = new Random();
 
