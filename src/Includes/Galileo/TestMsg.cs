@@ -577,7 +577,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('E'))
+            if (msg[0] != Convert.ToByte('e'))
             {
                 throw new Exception("Failed version encode test");
             }
