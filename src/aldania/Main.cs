@@ -521,7 +521,7 @@ namespace BeldaZa
 
 				updnSeqRun.Value = _Config.SeqRunMin;
 
-				if (_Series.XMLRead(_Config.SeriesFileDir + @"\" + _Config.LastSeriesFile, false))
+				if (_Series.XMLRead(System.IO.Path.Combine(_Config.SeriesFileDir, _Config.LastSeriesFile), false))
 					lblFileDownLoad.Text = _Config.LastSeriesFile;
 
 				step = "[Updating UI with last series file]";

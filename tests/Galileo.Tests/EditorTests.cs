@@ -72,6 +72,30 @@ namespace Galileo.Tests
             });
         }
 
+        // Job 1: the series file opened last is back in the editor at the next start.
+        [Fact]
+        public void ReloadsLastSeriesFileAtStart()
+        {
+            Ui.Run(() =>
+            {
+                Main first = Ui.Start();
+                try
+                {
+                    WriteSeries(first, "last.xml", s => s.Description = "Last one");
+                    Open(first, "Open", "OK");
+                }
+                finally { Ui.Close(first); }
+
+                Main second = Ui.Start(false);
+                try
+                {
+                    Assert.EndsWith("last.xml", C<Label>(second, "lblFileDownLoad").Text);
+                    Assert.Equal("Last one", second._Series.Description);
+                }
+                finally { Ui.Close(second); }
+            });
+        }
+
         [Fact]
         public void RefusesUnreadableAndInvalidSeriesFiles()
         {

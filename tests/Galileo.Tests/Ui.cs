@@ -81,9 +81,10 @@ namespace Galileo.Tests
             settings.Reset();
         }
 
-        public static Main Start()
+        public static Main Start(bool fromDefaults = true)
         {
-            ResetSettings();
+            if (fromDefaults)
+                ResetSettings();
             var main = new Main();
             main.Show();     // Load runs OnLoad: splash, config, state machine, comm thread
             Application.DoEvents();

@@ -16,13 +16,13 @@ public class TestSeries {
 
 		    //used to make a sample series with the right fromat
 			_Series.Validate();
-            if (_Series.XMLWrite(_main._Config.SeriesFileDir + "\\sampleSeries_writeTest.xml")) {
+            if (_Series.XMLWrite(System.IO.Path.Combine(_main._Config.SeriesFileDir, "sampleSeries_writeTest.xml"))) {
                 _main.PostResults("SUCCESS: XML write of series");
 			} else {
 				_main.PostResults("ERROR: XML write of series failed");
 		   }
 		    //verified the write operation by reloading the core series
-           	if (_Series.XMLRead(_main._Config.SeriesFileDir + "\\sampleSeries_writeTest.xml",true)) {
+           	if (_Series.XMLRead(System.IO.Path.Combine(_main._Config.SeriesFileDir, "sampleSeries_writeTest.xml"),true)) {
 				_main.PostResults("SUCCESS: XML read of series");
 			} else {
 				_main.PostResults("ERROR: XML read of series failed");

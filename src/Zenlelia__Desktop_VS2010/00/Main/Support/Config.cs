@@ -126,7 +126,7 @@ namespace BeldaZa.Support
 				}
 				try
 				{
-					this.DataOldFileDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\ZENLELIA";
+					this.DataOldFileDir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "ZENLELIA");
 					bool ok = SupportFuncs.VerifyDirectory(this.DataOldFileDir, true);
 					if(!ok) this.DataOldFileDir = "";
 					if(SeriesFileDir == "") 
@@ -160,7 +160,7 @@ namespace BeldaZa.Support
 				}
 				try
 				{
-					this.DataNewFileDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "\\ZENLELIA";
+					this.DataNewFileDir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), "ZENLELIA");
 					bool ok = SupportFuncs.VerifyDirectory(this.DataNewFileDir, true);
 					if(!ok) this.DataNewFileDir = "";
 					if(SeriesFileDir == "") 

@@ -74,7 +74,7 @@ namespace BeldaZa.Support
 		{
 			string			strFilePath = "";
 			System.DateTime t = System.DateTime.Now;
-			strFilePath = path + "\\" + start + "_" + t.ToString("yyyy_MM_dd_HHmmss") + ".txt";
+			strFilePath = Path.Combine(path, start + "_" + t.ToString("yyyy_MM_dd_HHmmss") + ".txt");
 			return strFilePath;
 		}
 
