@@ -18,7 +18,14 @@ namespace Galileo.Tests
             Ui.Run(() =>
             {
                 Main main = Ui.Start();
-                try { body(main); }
+                try
+                {
+                    using (var unexpected = new Modal())
+                    {
+                        body(main);
+                        Assert.True(unexpected.Seen.Count == 0, "unexpected dialogs: " + unexpected.All);
+                    }
+                }
                 finally { Ui.Close(main); }
             });
         }

@@ -81,10 +81,17 @@ namespace Galileo.Tests
             settings.Reset();
         }
 
-        public static Main Start(bool fromDefaults = true)
+        public static Main Start(bool fromDefaults = true, string commPort = null)
         {
             if (fromDefaults)
                 ResetSettings();
+            if (commPort != null)
+            {
+                var settings = (System.Configuration.ApplicationSettingsBase)typeof(Main).Assembly
+                    .GetType("BeldaZa.Properties.Settings").GetProperty("Default").GetValue(null);
+                settings["CommPort"] = commPort;
+                settings.Save();
+            }
             var main = new Main();
             main.Show();     // Load runs OnLoad: splash, config, state machine, comm thread
             Application.DoEvents();
@@ -111,6 +118,7 @@ namespace Galileo.Tests
         private readonly Queue<string> _answers;
         private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
         private readonly HashSet<Form> _known;
+        private static readonly List<Modal> _active = new List<Modal>();   // the innermost one answers
 
         public Modal(params string[] answers)
         {
@@ -119,12 +127,15 @@ namespace Galileo.Tests
             _timer.Interval = 100;
             _timer.Tick += Tick;
             _timer.Start();
+            _active.Add(this);
         }
 
         public string All { get { return string.Join("\n", Seen); } }
 
         private void Tick(object sender, EventArgs e)
         {
+            if (_active[_active.Count - 1] != this)
+                return;
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (_known.Contains(form) || !form.Visible || !form.Modal)
@@ -136,7 +147,9 @@ namespace Galileo.Tests
                 string[] parts = answer.Split('|');
                 if (parts.Length == 2)
                 {
-                    Find<TextBox>(form, c => true).Text = parts[0];
+                    Control box = (Control)Find<TextBox>(form, c => true)
+                        ?? Find<ComboBox>(form, c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                    box.Text = parts[0];
                     answer = parts[1];
                 }
                 Button button = Find<Button>(form, b => b.Text.Replace("&", "") == answer);
@@ -164,6 +177,7 @@ namespace Galileo.Tests
 
         public void Dispose()
         {
+            _active.Remove(this);
             _timer.Stop();
             _timer.Dispose();
         }

@@ -38,6 +38,7 @@ namespace BeldaZa.Support
         private bool _Restart;
 
         private object _lock = new object();
+        private object _readLock = new object();
 
         public bool StopNow
         {
@@ -276,6 +277,12 @@ namespace BeldaZa.Support
                         _msg.ClearOutBuffer();
                     }
 
+                    // Mono never raises DataReceived: take the waiting bytes here too
+                    if (_comPort.BytesToRead > 0)
+                    {
+                        comPort_DataReceived(_comPort, null);
+                    }
+
                     // Update any received messages
                     _msg.RX_Process();
 
@@ -403,6 +410,7 @@ namespace BeldaZa.Support
         private void comPort_DataReceived(
           object sender, SerialDataReceivedEventArgs e)
         {
+            lock (_readLock)    // the event and the worker loop never read at once
             try
             {
                 Traffic_TimerReset();
