@@ -109,6 +109,7 @@ namespace BeldaZa {
             updnCBCount.Value = _Series.CBRuns;
             updnRandomCount.Value = _Series.RandomRuns;
 
+            btnRunTTL.Text = "RUN TTL";
             if (unitstate == StateMachine.UnitState.Idle) {
                 // Not Running.
                 gbCurrentlyRunning.Visible = false;

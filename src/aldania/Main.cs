@@ -1020,7 +1020,7 @@ namespace BeldaZa
 			lblRunSeries.Text = _SM.Running_GetSeries().ToString();
 			lblRunSeqNum.Text = seq.ToString();
 			lblRunSeqRepeat.Text = rep.ToString();
-            SetRunTimeDescriptions(seq);    // updates txtCurRunSeq.Text & txtCurRunProgram.Text
+            SetRunTimeDescriptions(seq - 1);    // updates txtCurRunSeq.Text & txtCurRunProgram.Text
                 
             PostResults("UPDATE: SEQ=" + seq.ToString() + ", REP=" + rep.ToString());
 

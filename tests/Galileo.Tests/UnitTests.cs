@@ -41,15 +41,15 @@ namespace Galileo.Tests
             Assert.True(Ui.WaitFor(done, ms), "waited for " + what);
         }
 
-        // two short sequences on, sent to the unit with the send button
-        static void SendTwoSequences(Main main)
+        // two short sequences on (1 and 2, or those given), sent to the unit with the send button
+        static void SendTwoSequences(Main main, int first = 0, int second = 1)
         {
-            for (int i = 0; i < 2; i++)
+            foreach (int i in new[] { first, second })
             {
                 Sequence seq = main._Series.GetSeq(i);
                 seq.OnOff = true;
                 seq.CycleTime = 200;
-                seq.Runs = 2 - i;
+                seq.Runs = i == first ? 2 : 1;
                 seq.Description = "Seq " + (i + 1);
                 seq.Changed = true;
             }
@@ -134,6 +134,25 @@ namespace Galileo.Tests
                 Assert.Contains("1, 2", log);
                 Assert.Contains("2, 1", log);
                 Assert.Contains("CLOSED:", log);
+            });
+        }
+
+        // the "Sequence" description while running is the running sequence's, up to the 25th
+        [Fact]
+        public void ShowsTheRunningSequencesDescription()
+        {
+            WithUnit((main, unit) =>
+            {
+                SendTwoSequences(main, 0, 24);
+                C<TabControl>(main, "tcMain").SelectedIndex = 1;
+                C<Button>(main, "btnRun").PerformClick();
+                TextBox running = C<TextBox>(main, "txtCurRunSeq");
+                Wait(() => C<Label>(main, "lblRunSeqNum").Text == "1", "sequence 1 running");
+                Assert.Equal("Seq 1", running.Text);
+                Wait(() => C<Label>(main, "lblRunSeqNum").Text == "25", "sequence 25 running");
+                Assert.Equal("Seq 25", running.Text);
+                Assert.Equal("1", C<Label>(main, "lblRunSeqRepeat").Text);
+                Wait(() => Idle(main), "the end of the run");
             });
         }
 
@@ -250,6 +269,13 @@ namespace Galileo.Tests
                 runTTL.PerformClick();
                 Wait(() => unit.Log.Contains("got X"), "the stop sent");
                 Assert.True(Idle(main));
+                Assert.Equal("RUN TTL", runTTL.Text);
+
+                runTTL.PerformClick();      // and a second time
+                Assert.Equal("STOP", runTTL.Text);
+                Wait(() => unit.Log.Split('\n').Count(l => l == "got M0") == 2, "the second M0");
+                runTTL.PerformClick();
+                Assert.Equal("RUN TTL", runTTL.Text);
             });
         }
 
