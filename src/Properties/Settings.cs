@@ -322,7 +322,7 @@ namespace BeldaZa.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("3000")]
+        [global::System.Configuration.DefaultSettingValueAttribute("5000")]
         public int TimeOut {
             get {
                 return ((int)(this["TimeOut"]));

@@ -577,7 +577,7 @@ namespace BeldaZa
 				_SM.DebugFile_Flush();
 			}
 		
-			txtResults.Text = txtResults.Text + s + System.Environment.NewLine;
+			txtResults.AppendText(s + System.Environment.NewLine);
 
 			txtResults.SelectionStart = txtResults.Text.Length;
 			txtResults.ScrollToCaret();

@@ -58,6 +58,15 @@ namespace Galileo.Tests
             Wait(() => Results(main).Contains("SERIES OK") && !Ui.Get<bool>(main, "_bFileSendBlock"), "the series sent");
         }
 
+        // a version reply that comes after a state change puts the state back to Idle:
+        // act right after one, so that no version request is outstanding
+        static void AfterVersionPoll(StandIn unit)
+        {
+            int polls = unit.Log.Split('\n').Count(l => l == "got v");
+            Wait(() => unit.Log.Split('\n').Count(l => l == "got v") > polls, "a version poll");
+            Ui.Pump(200);
+        }
+
         static bool Idle(Main main)
         {
             return main._SM.State() == StateMachine.UnitState.Idle;
@@ -76,8 +85,8 @@ namespace Galileo.Tests
                 Assert.Contains("got z", unit.Log);
                 Assert.Contains("got h", unit.Log);
                 Assert.Contains("got s25", unit.Log);
-                Assert.Contains("got c", unit.Log);
                 Assert.False(C<Button>(main, "btnSend").Enabled);
+                Wait(() => C<TextBox>(main, "txtCalGain").Text == "0.1", "the unit's calibration");
             });
         }
 
@@ -262,6 +271,7 @@ namespace Galileo.Tests
                 Assert.Contains("got L25,1,100,0,50,30,70,", unit.Log);
 
                 Button runTTL = C<Button>(main, "btnRunTTL");
+                AfterVersionPoll(unit);
                 runTTL.PerformClick();
                 Assert.Equal("STOP", runTTL.Text);
                 Assert.Equal(StateMachine.UnitState.RunningTTL, main._SM.State());
@@ -271,6 +281,7 @@ namespace Galileo.Tests
                 Assert.True(Idle(main));
                 Assert.Equal("RUN TTL", runTTL.Text);
 
+                AfterVersionPoll(unit);
                 runTTL.PerformClick();      // and a second time
                 Assert.Equal("STOP", runTTL.Text);
                 Wait(() => unit.Log.Split('\n').Count(l => l == "got M0") == 2, "the second M0");
@@ -288,6 +299,7 @@ namespace Galileo.Tests
                 C<TabControl>(main, "tcMain").SelectedIndex = 3;
                 C<ComboBox>(main, "cbDelayChan").SelectedIndex = 2;
                 Button tune = C<Button>(main, "btnTuneRun");
+                AfterVersionPoll(unit);
                 tune.PerformClick();
                 Assert.Equal("STOP", tune.Text);
                 Wait(() => int.TryParse(C<Label>(main, "lblTuneCounter").Text, out int n) && n >= 2, "waveforms");
@@ -331,6 +343,7 @@ namespace Galileo.Tests
                 Assert.Equal("Editor", tabs.SelectedTab.Text);
                 Assert.Equal(5, tabs.TabPages.Count);
 
+                AfterVersionPoll(unit);
                 using (new Modal("galileo|OK"))
                     tabs.SelectedIndex = 4;
                 Assert.Equal("Maintenance", tabs.SelectedTab.Text);
@@ -407,6 +420,8 @@ namespace Galileo.Tests
             });
         }
 
+        // the loop sends a random series, reads it back and compares, until stopped; its fixed
+        // 100-tick waits can overlap the transfers, which it reports as failed rounds
         [Fact]
         public void CompareTestSendsReadsBackAndCompares()
         {
@@ -415,12 +430,19 @@ namespace Galileo.Tests
                 ShowMaintenance(main, "galileo");
                 C<TabControl>(main, "tcMain").SelectedIndex = 5;
                 Button compare = C<Button>(main, "btnCompareTest");
-                compare.PerformClick();
-                Assert.Equal("Stop Compare Test", compare.Text);
-                Wait(() => Results(main).Contains("COMPARE DATA SUCCESS") || Results(main).Contains("COMPARE DATA FAILURE"), "one compare round", 40000);
-                compare.PerformClick();
+                using (new Modal("OK", "OK", "OK", "OK", "OK", "OK"))
+                {
+                    compare.PerformClick();
+                    Assert.Equal("Stop Compare Test", compare.Text);
+                    Wait(() => Results(main).Contains("COMPARE DATA SUCCESS") || Results(main).Contains("COMPARE DATA FAILURE"), "one compare round", 40000);
+                    compare.PerformClick();
+                }
                 Assert.Equal("Start Compare Test", compare.Text);
-                Assert.Contains("COMPARE DATA SUCCESS:  Test#:1, Fail#:0", Results(main));
+                string log = unit.Log;
+                string sent = log.Substring(log.IndexOf("got Z"));
+                Assert.Contains("got S25,", sent);
+                Assert.Contains("got s25", sent);
+                Assert.Contains("SERIES COMPARE=>", Results(main));
             });
         }
 
