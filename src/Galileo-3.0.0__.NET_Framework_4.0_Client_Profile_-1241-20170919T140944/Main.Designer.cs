@@ -880,15 +880,15 @@ namespace BeldaZa
             // label26
             // 
             this.label26.AutoSize = true;
-            this.label26.Location = new System.Drawing.Point(20, 220);
+            this.label26.Location = new System.Drawing.Point(600, 262);
             this.label26.Text = "Run Description";
             this.label26.Name = "label26";
             this.label26.TabIndex = 5;
             // 
             // txtRunDescription
             // 
-            this.txtRunDescription.Location = new System.Drawing.Point(20, 238);
-            this.txtRunDescription.Size = new System.Drawing.Size(330, 60);
+            this.txtRunDescription.Location = new System.Drawing.Point(600, 280);
+            this.txtRunDescription.Size = new System.Drawing.Size(190, 60);
             this.txtRunDescription.Multiline = true;
             this.txtRunDescription.Name = "txtRunDescription";
             this.txtRunDescription.TabIndex = 6;
@@ -1351,7 +1351,7 @@ namespace BeldaZa
             // label18
             // 
             this.label18.AutoSize = true;
-            this.label18.Location = new System.Drawing.Point(50, 172);
+            this.label18.Location = new System.Drawing.Point(50, 152);
             this.label18.Text = "Waveform";
             this.label18.Name = "label18";
             this.label18.TabIndex = 13;

@@ -246,5 +246,15 @@ namespace BeldaZa
             base.Dispose(disposing);
         }
 
+        /// <summary>
+        /// Mono's Form.Refresh repaints the form alone, not its children as Windows does:
+        /// repaint the shown page too, so that the editor, run and tune drawings follow.
+        /// </summary>
+        public override void Refresh()
+        {
+            base.Refresh();
+            tcMain.SelectedTab.Refresh();
+        }
+
     }
 }

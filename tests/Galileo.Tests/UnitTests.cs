@@ -133,6 +133,7 @@ namespace Galileo.Tests
                 Assert.Equal("STOP", C<Button>(main, "btnRun").Text);
                 Wait(() => C<Label>(main, "lblRunSeqNum").Text == "2", "sequence 2 running");
                 Assert.Equal("1", C<Label>(main, "lblRunSeqRepeat").Text);
+                Wait(() => main._Drawing.SeqRunning == main._Series.GetSeq(1), "the running drawing of sequence 2");
                 Assert.True(C<GroupBox>(main, "gbCurrentlyRunning").Visible);
                 Wait(() => Idle(main), "the end of the run");
                 Assert.Equal("RUN", C<Button>(main, "btnRun").Text);
@@ -305,6 +306,7 @@ namespace Galileo.Tests
                 Wait(() => int.TryParse(C<Label>(main, "lblTuneCounter").Text, out int n) && n >= 2, "waveforms");
                 Assert.Contains("got T1,3", unit.Log);
                 Assert.EndsWith(" mS", C<Label>(main, "lblTuneRiseTime").Text);
+                Wait(() => C<Label>(main, "lblTuneMax").Text != "---", "the plot drawn");
                 Assert.Contains("CMD=d, RSP=10", Results(main));
 
                 Button plus = C<Button>(main, "btnDelayPlus");
