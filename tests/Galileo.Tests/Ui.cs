@@ -37,11 +37,6 @@ namespace Galileo.Tests
             return (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
         }
 
-        public static void Set(object owner, string field, object value)
-        {
-            owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
-        }
-
         // raises a protected On... event method of a control, as the user's action would
         public static void Raise(Control control, string method, EventArgs e)
         {
