@@ -192,6 +192,7 @@ namespace Galileo.Tests
                 Ui.Pump(500);
                 balanced.PerformClick();
                 Wait(() => unit.Log.Contains("got B1") && Idle(main) && C<Label>(main, "lblRunSeqNum").Text == "---", "a balanced run to its end");
+                Assert.Contains("CMD=B, RSP=OK", Results(main));
                 C<Button>(main, "btnRandomRun").PerformClick();
                 Wait(() => unit.Log.Contains("got F1") && Idle(main) && C<Label>(main, "lblRunSeqNum").Text == "---", "a random run to its end");
             });

@@ -496,7 +496,7 @@ namespace BeldaZa.Support
                     break;
                 case HEADER_B: // CounterBalance
                     {
-                        bDecoded = RX_Ok(msg, HEADER_F);
+                        bDecoded = RX_Ok(msg, HEADER_B);
                     }
                     break;
 
