@@ -158,7 +158,20 @@ namespace BeldaZa
 
             txtTTLItem.Visible = false;
 
-            data = Convert.ToInt32(txtTTLItem.Text);
+            try
+            {
+                data = Convert.ToInt32(txtTTLItem.Text);
+            }
+            catch (Exception)
+            {
+                // hiding the box calls this again; say it once
+                if (_TTL_LV_selCol != 0)
+                {
+                    _TTL_LV_selCol = 0;
+                    MessageBox.Show("Please redo the edit.  The value was not an integer.  [" + txtTTLItem.Text + "]", "ERROR");
+                }
+                return;
+            }
 
             #region NEW CODE
             if (_TTL_LV_selCol == 0)

@@ -255,6 +255,12 @@ namespace Galileo.Tests
                     C<Button>(main, "btnTTLFileOpen").PerformClick();
                 Assert.Equal("ttl.xml", C<Label>(main, "lblTTLFileName").Text);
 
+                using (var modal = new Modal())
+                {
+                    EditTTLCell(main, 1, 1, "abc");
+                    Assert.Equal("ERROR: Please redo the edit.  The value was not an integer.  [abc]", modal.All);   // once
+                }
+                Assert.Equal(0, main._TTLSeqEditor.OnTime(1));
                 EditTTLCell(main, 1, 1, "30");
                 EditTTLCell(main, 1, 2, "40");
                 Assert.Equal(30, main._TTLSeqEditor.OnTime(1));
