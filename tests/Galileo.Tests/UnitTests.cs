@@ -272,6 +272,14 @@ namespace Galileo.Tests
                 var saved = new TTLSequence(25, main._Config);
                 Assert.True(saved.XMLRead(Path.Combine(dir, "edited.xml"), false));
                 Assert.Equal(70, saved.OffTime(1));
+                saved.Runs = 4;                             // repeats and on/off come back from the file too
+                saved.OnOff = true;
+                saved.XMLWrite(Path.Combine(dir, "edited.xml"));
+                var again = new TTLSequence(25, main._Config);
+                Assert.True(again.XMLRead(Path.Combine(dir, "edited.xml"), false));
+                Assert.Equal(4, again.Runs);
+                Assert.True(again.OnOff);
+                Assert.False(new TTLSequence(3, main._Config).XMLRead(Path.Combine(dir, "edited.xml"), false));   // another sequence's file
 
                 Assert.True(C<Button>(main, "btnTTLSend").Enabled);
                 C<Button>(main, "btnTTLSend").PerformClick();

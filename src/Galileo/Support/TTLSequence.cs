@@ -37,11 +37,11 @@ namespace BeldaZa.Support {
         {
             _config = config;
             Clear("Default");
+            Num = num;
         }
        public void Clear(string desc)
         {
             Description = desc;
-            Num = 25;
             Runs = 1;
             CycleTime = _config.CycleMin;
             Changed = true;
@@ -311,6 +311,8 @@ namespace BeldaZa.Support {
 
                 writer.WriteStartElement(SEQUENCE_STR);  //Laser Cell Sequence follows
                     writer.WriteAttributeString(NUM_STR, Num.ToString());
+                    writer.WriteElementString(ON_STR, OnOff.ToString());
+                    writer.WriteElementString(RUNS_STR, Runs.ToString());
                      writer.WriteElementString(CYCLE_STR, CycleTime.ToString());
                     writer.WriteElementString(TEXT_STR, Description);
                         //loop here for the set
