@@ -42,9 +42,8 @@ namespace BeldaZa.Support
             RandomRuns = 1;
             Description = "Default";
             FileName = "";
-            _bOnOff = new bool[0x19];
-            _bChanged = false;
-            for (int i = 0; i < 0x19; i++)
+            _bOnOff = new bool[Message.SEQ_MAX_CNT];
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence item = new Sequence(i + 1, _config);
                 _bOnOff[i] = item.OnOff;
@@ -54,7 +53,7 @@ namespace BeldaZa.Support
 
         public Sequence GetSeq(int pos)
         {
-            if ((pos >= 0) && (pos < 0x19))
+            if ((pos >= 0) && (pos < Message.SEQ_MAX_CNT))
             {
                 return _Seqs[pos];
             }
@@ -63,7 +62,6 @@ namespace BeldaZa.Support
 
         public bool Validate()
         {
-            bool flag = true;
             if ((Runs < _config.SeriesRunMin) || (Runs > _config.SeriesRunMax))
             {
                 ErrorStr = "illegal number of runs";
@@ -79,12 +77,11 @@ namespace BeldaZa.Support
                 ErrorStr = "illegal number of Random runs";
                 return false;
             }
-            for (int i = 0; i < 0x19; i++)
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence sequence = _Seqs[i];
                 _bOnOff[i] = sequence.OnOff;
-                flag = sequence.Validate();
-                if (!flag)
+                if (!sequence.Validate())
                 {
                     ErrorStr = sequence.ErrorStr;
                     return false;
@@ -95,10 +92,16 @@ namespace BeldaZa.Support
 
         public override string ToString()
         {
-            string str = "";
-            string[] strArray2 = new string[] { str, "Series - START", Environment.NewLine, "Date:", _date.ToString(), Environment.NewLine, "File:", FileName, Environment.NewLine, "Description:", Description, Environment.NewLine, "Continuous:", Continuous.ToString(), Environment.NewLine, "HardwareTrigger:", HardwareTrigger.ToString(), Environment.NewLine, "Runs:", Runs.ToString(), Environment.NewLine, "CBRuns:", CBRuns.ToString(), Environment.NewLine, "RandomRuns:", RandomRuns.ToString(), Environment.NewLine, Environment.NewLine };
-            str = string.Concat(strArray2);
-            for (int i = 0; i < 0x19; i++)
+            string str = "Series - START" + Environment.NewLine
+                + "Date:" + _date.ToString() + Environment.NewLine
+                + "File:" + FileName + Environment.NewLine
+                + "Description:" + Description + Environment.NewLine
+                + "Continuous:" + Continuous.ToString() + Environment.NewLine
+                + "HardwareTrigger:" + HardwareTrigger.ToString() + Environment.NewLine
+                + "Runs:" + Runs.ToString() + Environment.NewLine
+                + "CBRuns:" + CBRuns.ToString() + Environment.NewLine
+                + "RandomRuns:" + RandomRuns.ToString() + Environment.NewLine + Environment.NewLine;
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence sequence = _Seqs[i];
                 if (sequence.OnOff)
@@ -107,8 +110,7 @@ namespace BeldaZa.Support
                 }
                 else
                 {
-                    string[] textArray1 = new string[] { str, "SEQ:", sequence.Num.ToString(), " OFF", Environment.NewLine };
-                    str = string.Concat(textArray1);
+                    str = str + "SEQ:" + sequence.Num.ToString() + " OFF" + Environment.NewLine;
                 }
             }
             return (str + "Series - END" + Environment.NewLine + Environment.NewLine);
@@ -126,16 +128,16 @@ namespace BeldaZa.Support
                 FileName = filename;
                 _date = DateTime.Now;
                 writer = XmlWriter.Create(filename, settings);
-                writer.WriteStartElement("Series");
-                writer.WriteElementString("Date", _date.ToString());
-                writer.WriteElementString("File", FileName);
-                writer.WriteElementString("Description", Description);
-                writer.WriteElementString("Continuous", Continuous.ToString());
-                writer.WriteElementString("HardwareTrigger", HardwareTrigger.ToString());
-                writer.WriteElementString("Runs", Runs.ToString());
-                writer.WriteElementString("CBRuns", CBRuns.ToString());
-                writer.WriteElementString("RandomRuns", RandomRuns.ToString());
-                for (int i = 0; i < 0x19; i++)
+                writer.WriteStartElement(SERIES_STR);
+                writer.WriteElementString(DATE_STR, _date.ToString());
+                writer.WriteElementString(FILE_STR, FileName);
+                writer.WriteElementString(TEXT_STR, Description);
+                writer.WriteElementString(CONTINUOUS_STR, Continuous.ToString());
+                writer.WriteElementString(HARDWARETRIGGER_STR, HardwareTrigger.ToString());
+                writer.WriteElementString(RUNS_STR, Runs.ToString());
+                writer.WriteElementString(CBRUNS_STR, CBRuns.ToString());
+                writer.WriteElementString(RANDOMRUNS_STR, RandomRuns.ToString());
+                for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
                 {
                     _Seqs[i].XMLWrite(writer);
                 }
@@ -154,67 +156,67 @@ namespace BeldaZa.Support
         {
             string name = "???";
             string innerText = "???";
-            int num = 0;
+            int seqIndex = 0;
             Sequence sequence;
-            string text1 = "[Series level error] ";
+            string xmlerr = "[Series level error] ";
             FileName = "FAILED READING FILE";
             XmlDocument document = new XmlDocument();
             try
             {
                 document.Load(file);
                 XmlNodeList childNodes = document.DocumentElement.ChildNodes;
-                foreach (XmlNode node3 in childNodes)
+                foreach (XmlNode node in childNodes)
                 {
-                    if (node3.ChildNodes.Count > 1)
+                    if (node.ChildNodes.Count > 1)
                     {
-                        sequence = _Seqs[num];
-                        sequence.XMLRead(node3);
-                        _bOnOff[num] = sequence.OnOff;
-                        num++;
+                        sequence = _Seqs[seqIndex];
+                        sequence.XMLRead(node);
+                        _bOnOff[seqIndex] = sequence.OnOff;
+                        seqIndex++;
                     }
                     else
                     {
-                        name = node3.Name;
-                        innerText = node3.InnerText;
-                        if (name == "Date")
+                        name = node.Name;
+                        innerText = node.InnerText;
+                        if (name == DATE_STR)
                         {
                             _date = DateTime.Parse(innerText);
                         }
-                        else if (name == "File")
+                        else if (name == FILE_STR)
                         {
                             FileName = innerText;
                         }
-                        else if (name == "Description")
+                        else if (name == TEXT_STR)
                         {
                             Description = innerText;
                         }
-                        else if (name == "Continuous")
+                        else if (name == CONTINUOUS_STR)
                         {
                             Continuous = Convert.ToBoolean(innerText);
                         }
-                        else if (name == "HardwareTrigger")
+                        else if (name == HARDWARETRIGGER_STR)
                         {
                             HardwareTrigger = Convert.ToInt32(innerText);
                         }
-                        else if (name == "Runs")
+                        else if (name == RUNS_STR)
                         {
                             Runs = Convert.ToInt32(innerText);
                         }
-                        else if (name == "CBRuns")
+                        else if (name == CBRUNS_STR)
                         {
                             CBRuns = Convert.ToInt32(innerText);
                         }
+                        else if (name == RANDOMRUNS_STR)
+                        {
+                            RandomRuns = Convert.ToInt32(innerText);
+                        }
                         else
                         {
-                            if (!(name == "RandomRuns"))
-                            {
-                                throw new Exception(text1 + "Failed xml read in Series");
-                            }
-                            RandomRuns = Convert.ToInt32(innerText);
+                            throw new Exception(xmlerr + "Failed xml read in Series");
                         }
                     }
                 }
-                for (int i = 0; i < 0x19; i++)
+                for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
                 {
                     sequence = _Seqs[i];
                     sequence.Changed = true;
@@ -235,14 +237,14 @@ namespace BeldaZa.Support
 
         public bool Changed()
         {
-            bool flag = _bChanged;
-            for (int i = 0; i < 0x19; i++)
+            bool bChanged = _bChanged;
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence sequence = _Seqs[i];
-                flag |= sequence.Changed;
+                bChanged |= sequence.Changed;
                 _bOnOff[i] = sequence.OnOff;
             }
-            return flag;
+            return bChanged;
         }
 
         public void Changed(bool state)
@@ -252,23 +254,23 @@ namespace BeldaZa.Support
 
         public bool DownloadComplete()
         {
-            bool flag = false;
-            for (int i = 0; i < 0x19; i++)
+            bool bValid = false;
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence sequence = _Seqs[i];
                 sequence.Changed = false;
                 _bOnOff[i] = sequence.OnOff;
             }
-            flag = this.Validate();
-            if (!flag)
+            bValid = this.Validate();
+            if (!bValid)
             {
                 Description = "INVALID DOWNLOAD";
                 _bChanged = true;
-                return flag;
+                return bValid;
             }
             Description = "VALID DOWNLOAD";
             _bChanged = false;
-            return flag;
+            return bValid;
         }
 
         public bool[] GetOnOff()
@@ -278,42 +280,39 @@ namespace BeldaZa.Support
 
         public int SeriesTimeMS()
         {
-            int num = 0;
-            for (int i = 0; i < 0x19; i++)
+            int ms = 0;
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence sequence = _Seqs[i];
                 if (sequence.OnOff)
                 {
-                    num += sequence.CycleTime * sequence.Runs;
+                    ms += sequence.CycleTime * sequence.Runs;
                 }
             }
-            return num;
+            return ms;
         }
 
         public string SeriesTimeString()
         {
-            double num = this.SeriesTimeMS();
-            return ((num / 1000.0).ToString("F3") + " Sec");
+            double ms = this.SeriesTimeMS();
+            return ((ms / 1000.0).ToString("F3") + " Sec");
         }
 
-        public string Compare(Series seriesC)
+        public string Compare(Series series)
         {
             string str = "SERIES COMPARE=>" + Environment.NewLine;
-            for (int i = 0; i < 0x19; i++)
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
-                Sequence sequence = _Seqs[i];
-                Sequence sequence2 = seriesC._Seqs[i];
-                str = str + sequence.Compare(sequence2);
+                str = str + _Seqs[i].Compare(series._Seqs[i]);
             }
             return str;
         }
 
         public void Randomize(Random rnd)
         {
-            for (int i = 0; i < 0x19; i++)
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
-                Sequence sequence = _Seqs[i];
-                sequence.Randomize(rnd);
+                _Seqs[i].Randomize(rnd);
             }
             this.Validate();
         }
