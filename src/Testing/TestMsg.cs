@@ -18,7 +18,7 @@ namespace BeldaZa.Testing
         public byte[] SendBadRange()
         {
             byte[] data = new byte[2];
-            byte[] num = Encoding.ASCII.GetBytes(99.ToString());
+            byte[] num = Encoding.ASCII.GetBytes("99");
             PackDataStart(ref data, Convert.ToByte('D'), num);
             EncodeData(ref data);
             return data;
@@ -27,7 +27,7 @@ namespace BeldaZa.Testing
         public byte[] SendBadRange2()
         {
             byte[] data = new byte[2];
-            byte[] num = Encoding.ASCII.GetBytes(32010.ToString());
+            byte[] num = Encoding.ASCII.GetBytes("32010");
             PackDataStart(ref data, Convert.ToByte('R'), num);
             EncodeData(ref data);
             return data;
@@ -61,18 +61,18 @@ namespace BeldaZa.Testing
         public byte[] SendBadRawRandomData()
         {
             byte[] data = new byte[45];
-            byte[] TempByte = new byte[20];
-            badvalues.NextBytes(TempByte);
-            byte[] buffer2 = new byte[1];
-            buffer2[0] = Convert.ToByte('v');
-            EncodeData(ref buffer2);
+            byte[] randomBytes = new byte[20];
+            badvalues.NextBytes(randomBytes);
+            byte[] versionMsg = new byte[1];
+            versionMsg[0] = Convert.ToByte('v');
+            EncodeData(ref versionMsg);
             for (int i = 0; i < 20; i++)
             {
-                data[i] = (byte)TempByte[i];
-                data[i + 25] = (byte)TempByte[i];
+                data[i] = randomBytes[i];
+                data[i + 25] = randomBytes[i];
                 if (i < 5)
                 {
-                    data[20 + i] = buffer2[i];
+                    data[20 + i] = versionMsg[i];
                 }
             }
             return data;
@@ -97,91 +97,91 @@ namespace BeldaZa.Testing
 
         private void Consts()
         {
-            if (0x76 != Convert.ToByte('v'))
+            if (HEADER_v != Convert.ToByte('v'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x57 != Convert.ToByte('W'))
+            if (HEADER_W != Convert.ToByte('W'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x44 != Convert.ToByte('D'))
+            if (HEADER_D != Convert.ToByte('D'))
             {
                 throw new Exception("Failed const test");
             }
-            if (100 != Convert.ToByte('d'))
+            if (HEADER_d != Convert.ToByte('d'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x52 != Convert.ToByte('R'))
+            if (HEADER_R != Convert.ToByte('R'))
             {
                 throw new Exception("Failed const test");
             }
-            if (80 != Convert.ToByte('P'))
+            if (HEADER_P != Convert.ToByte('P'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x70 != Convert.ToByte('p'))
+            if (HEADER_p != Convert.ToByte('p'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x43 != Convert.ToByte('C'))
+            if (HEADER_C != Convert.ToByte('C'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x63 != Convert.ToByte('c'))
+            if (HEADER_c != Convert.ToByte('c'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x53 != Convert.ToByte('S'))
+            if (HEADER_S != Convert.ToByte('S'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x73 != Convert.ToByte('s'))
+            if (HEADER_s != Convert.ToByte('s'))
             {
                 throw new Exception("Failed const test");
             }
-            if (90 != Convert.ToByte('Z'))
+            if (HEADER_Z != Convert.ToByte('Z'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x7a != Convert.ToByte('z'))
+            if (HEADER_z != Convert.ToByte('z'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x55 != Convert.ToByte('U'))
+            if (HEADER_U != Convert.ToByte('U'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x54 != Convert.ToByte('T'))
+            if (HEADER_T != Convert.ToByte('T'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x45 != Convert.ToByte('E'))
+            if (HEADER_E != Convert.ToByte('E'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x65 != Convert.ToByte('e'))
+            if (HEADER_e != Convert.ToByte('e'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x4e != Convert.ToByte('N'))
+            if (HEADER_N != Convert.ToByte('N'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x58 != Convert.ToByte('X'))
+            if (HEADER_X != Convert.ToByte('X'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x63 != Convert.ToByte('c'))
+            if (HEADER_c != Convert.ToByte('c'))
             {
                 throw new Exception("Failed const test");
             }
-            if (60 != Convert.ToByte('<'))
+            if (STARTCHAR != Convert.ToByte('<'))
             {
                 throw new Exception("Failed const test");
             }
-            if (0x3e != Convert.ToByte('>'))
+            if (FINISHCHAR != Convert.ToByte('>'))
             {
                 throw new Exception("Failed const test");
             }
@@ -446,9 +446,9 @@ namespace BeldaZa.Testing
                 throw new Exception("Failed CALIBRATION encode test");
             }
 
-            int[] firstValues = new int[8];
-            int[] secondValues = new int[8];
-            for (int n = 0; n < 8; n++)
+            int[] firstValues = new int[SEQ_CH_CNT];
+            int[] secondValues = new int[SEQ_CH_CNT];
+            for (int n = 0; n < SEQ_CH_CNT; n++)
             {
                 firstValues[n] = n * 3 + 6;
                 secondValues[n] = n * 2 - 6;
@@ -471,7 +471,7 @@ namespace BeldaZa.Testing
                     throw new Exception("Failed generic encode test");
                 }
             }
-            for (int n = 0; n < 8; n++)
+            for (int n = 0; n < SEQ_CH_CNT; n++)
             {
                 if (RX_Generic_IntCommas(msg, ref pos) != firstValues[n])
                 {
@@ -499,8 +499,8 @@ namespace BeldaZa.Testing
                 throw new Exception("Failed generic encode test");
             }
 
-            bool[] onOff = new bool[25];
-            for (int n = 0; n < 25; n++)
+            bool[] onOff = new bool[SEQ_MAX_CNT];
+            for (int n = 0; n < SEQ_MAX_CNT; n++)
             {
                 onOff[n] = (n % 2 == 1);
             }
@@ -515,7 +515,7 @@ namespace BeldaZa.Testing
                 throw new Exception("Failed version encode test");
             }
             pos = 1;
-            for (int n = 0; n < 25; n++)
+            for (int n = 0; n < SEQ_MAX_CNT; n++)
             {
                 state = (RX_Generic_IntCommas(msg, ref pos) == 1);
                 if (state != onOff[n])
@@ -599,7 +599,7 @@ namespace BeldaZa.Testing
 
             data = new byte[1];
             string badText = "9XO";
-            byte[] ok = Encoding.ASCII.GetBytes(OK_STR.ToString());
+            byte[] ok = Encoding.ASCII.GetBytes(OK_STR);
             byte[] bad = Encoding.ASCII.GetBytes(badText);
 
             PackDataStart(ref data, Convert.ToByte('R'), ok);
@@ -658,8 +658,8 @@ namespace BeldaZa.Testing
             RX_Process();
             RX_Process();
 
-            num = new byte[200];
-            for (int i = 0; i < 100; i++)
+            num = new byte[WAVE_POINTS * 2];
+            for (int i = 0; i < WAVE_POINTS; i++)
             {
                 num[i * 2] = (byte)i;
             }
@@ -675,9 +675,9 @@ namespace BeldaZa.Testing
             nextNum = Encoding.ASCII.GetBytes("1010");
             PackDataStart(ref data, Convert.ToByte('s'), num);
             PackDataAddNextNum(ref data, nextNum);
-            int[] firstValues = new int[8];
-            int[] secondValues = new int[8];
-            for (int i = 0; i < 8; i++)
+            int[] firstValues = new int[SEQ_CH_CNT];
+            int[] secondValues = new int[SEQ_CH_CNT];
+            for (int i = 0; i < SEQ_CH_CNT; i++)
             {
                 firstValues[i] = i * 10;
                 secondValues[i] = firstValues[i] + 123;
@@ -695,7 +695,7 @@ namespace BeldaZa.Testing
 
             num = Encoding.ASCII.GetBytes("0");
             PackDataStart(ref data, Convert.ToByte('z'), num);
-            for (int i = 1; i < 25; i++)
+            for (int i = 1; i < SEQ_MAX_CNT; i++)
             {
                 char onOff = (i % 2 == 1) ? '1' : '0';
                 nextNum = Encoding.ASCII.GetBytes(onOff.ToString());
@@ -716,13 +716,13 @@ namespace BeldaZa.Testing
             InBuffer(data);
             RX_Process();
 
-            num = Encoding.ASCII.GetBytes(2.ToString());
+            num = Encoding.ASCII.GetBytes("2");
             PackDataStart(ref data, Convert.ToByte('E'), num);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
 
-            num = Encoding.ASCII.GetBytes(1.ToString());
+            num = Encoding.ASCII.GetBytes("1");
             PackDataStart(ref data, Convert.ToByte('e'), num);
             EncodeData(ref data);
             InBuffer(data);
@@ -732,7 +732,7 @@ namespace BeldaZa.Testing
         private void DecodeThisOk(byte type)
         {
             byte[] buffer = new byte[5];
-            byte[] num = Encoding.ASCII.GetBytes(OK_STR.ToString());
+            byte[] num = Encoding.ASCII.GetBytes(OK_STR);
             PackDataStart(ref buffer, type, num);
             EncodeData(ref buffer);
             InBuffer(buffer);
@@ -746,14 +746,13 @@ namespace BeldaZa.Testing
 
         public void CopyOutToIn()
         {
-            bool flag = true;
+            bool bMoreData = true;
             byte[] data = new byte[1];
-            while (flag)
+            while (bMoreData)
             {
-                int num = OutBuffer(ref data);
-                if (num == 0)
+                if (OutBuffer(ref data) == 0)
                 {
-                    flag = false;
+                    bMoreData = false;
                 }
                 else
                 {
