@@ -315,7 +315,7 @@ namespace BeldaZa.Support
             int endPos = -1;
             byte cmd = 0x00;
             bool bChecksumFailed = false;
-            bool bWARETE = false;
+            bool bWaveform = false;
 
             // copy _in to array so that we can remove entries from the queue when necessary
             // so that the queue doesn't get too bloated.
@@ -351,7 +351,7 @@ namespace BeldaZa.Support
                                 {
                                     inBufferPos += (WAVE_POINTS * 2);
                                     state = ParseState.FindEndChar;
-                                    bWARETE = true;
+                                    bWaveform = true;
                                     TuneWait(true);
                                 }
                                 else
@@ -387,7 +387,7 @@ namespace BeldaZa.Support
                         break;
                     case ParseState.VerifyCheckSum:
                         {
-                            if (bWARETE)
+                            if (bWaveform)
                             {
                                 state = ParseState.FindTermChar;
                             }
@@ -928,12 +928,12 @@ namespace BeldaZa.Support
                     int i;
                     for (i = 0; i < OK_STR.Length + 1; i++)
                     {
-                        substr1[i] = (byte)msg[i];
+                        substr1[i] = msg[i];
                     }
 
                     for (i = OK_STR.Length + 1; i < len; i++)
                     {
-                        substr2[i - (OK_STR.Length + 1)] = (byte)msg[i];
+                        substr2[i - (OK_STR.Length + 1)] = msg[i];
                     }
 
                     bDecoded = RX_Generic_Bool(substr1);
@@ -1170,7 +1170,7 @@ namespace BeldaZa.Support
                 val = RX_Generic_IntCommas(msg, ref pos);
                 if (val != -1)
                 {
-                    seqs[i] = (val == 1) ? true : false; 
+                    seqs[i] = (val == 1);
                 }
                 else
                 {
@@ -1600,8 +1600,7 @@ namespace BeldaZa.Support
         {
             try
             {
-                string s2 = s.Replace("\0", " ");
-                s = s2;
+                s = s.Replace("\0", " ");
 
                 if (_caller.InvokeRequired)
                 {
