@@ -8,7 +8,7 @@ namespace BeldaZa {
     using BeldaZa.Support;
 
     public partial class Main : System.Windows.Forms.Form {
-        #region StuffUsedByScreenRefresh & Completely Explained by Comments to Follow.
+        #region Screen Refresh
         public void UUT_Screen(bool bForceRedraw) {
             bool bReady = _SM.Good();
             bool bReadyChanged = _SM.StateChanged();
@@ -20,8 +20,7 @@ namespace BeldaZa {
                 btnSend.Enabled = !_bFileSendBlock;
             }
 
-            if (!bReadyChanged && (!bForceRedraw)
-            ) {
+            if (!bReadyChanged && !bForceRedraw) {
                 // Just update the alert fields.
                 txtVersion.Text = _sVersion;
                 txtSerialNumber.Text = BuildSerialNumber(_sVersion, _sSerialNumber);
@@ -266,7 +265,7 @@ namespace BeldaZa {
         }
         #endregion
 
-        #region Sequence Styff
+        #region Sequence Stuff
         private void SequenceRepeatValueChanged(object sender, System.EventArgs e) {
             Sequence SeqRep = _Series.GetSeq((int)upSeq.Value - 1);
             if (SeqRep != null) {
@@ -307,7 +306,7 @@ namespace BeldaZa {
                                 _LV_Index = iSel;
                                 cbChanON.Left = lvSequence.Left + hitTest.SubItem.Bounds.Left + 3;
                                 cbChanON.Top = lvSequence.Top + hitTest.SubItem.Bounds.Top;
-                                cbChanON.Checked = (hitTest.SubItem.Text == "ON") ? true : false;
+                                cbChanON.Checked = (hitTest.SubItem.Text == "ON");
                                 cbChanON.Enabled = true;
                                 cbChanON.Visible = true;
                                 cbChanON.Focus();
@@ -371,7 +370,7 @@ namespace BeldaZa {
                 }
             } else if (_LV_selCol == 3) {
                 if (sequence.OffValid(_LV_Index, value + sequence.OnTime(_LV_Index))) {
-                    sequence.OffTime(_LV_Index, value + (int)sequence.OnTime(_LV_Index));
+                    sequence.OffTime(_LV_Index, value + sequence.OnTime(_LV_Index));
                     sequence.Changed = true;
                     _bRunTimeDescKnown = false;
                     lvSequence.Items[_LV_Index].SubItems[_LV_selCol].Text = txtItem.Text;
@@ -393,7 +392,7 @@ namespace BeldaZa {
             if (_LV_selCol == 0) {
                 return;
             }
-            if (((_LV_selText == "ON") ? true : false) != (cbChanON.Checked ? true : false)) {
+            if ((_LV_selText == "ON") != cbChanON.Checked) {
                 sequence.Changed = true;
                 _bRunTimeDescKnown = false;
                 sequence.SetOnOff(_LV_Index, cbChanON.Checked);
@@ -424,7 +423,7 @@ namespace BeldaZa {
                 seqDisplay = _Series.GetSeq((int)upSeq.Value - 1);
                 _SeqEditor = seqDisplay;
                 if (seqDisplay != null) {
-                    cbSeqOn.Checked = (seqDisplay.OnOff) ? true : false;
+                    cbSeqOn.Checked = seqDisplay.OnOff;
                     txtSeqDescription.Text = seqDisplay.Description;
                     lvSequence.Enabled = cbSeqOn.Checked;
                     txtCycleTime.Enabled = cbSeqOn.Checked;
@@ -440,7 +439,7 @@ namespace BeldaZa {
                     txtDeadTime.Text = seqDisplay.DeadTime().ToString();
 
                     lvSequence.Items.Clear();
-                    for (int i = 0; i < 8; i++) {
+                    for (int i = 0; i < Support.Message.SEQ_CH_CNT; i++) {
                         if (seqDisplay.GetOnOff(i) == true) {
                             value = seqDisplay.OffTime(i) - seqDisplay.OnTime(i);
                         } else {
@@ -782,7 +781,7 @@ namespace BeldaZa {
         }
         #endregion
 
-        #region TTL Styff
+        #region TTL Stuff
         private void TTLDescriptionLeave(object sender, System.EventArgs e) {
             TTLSequence ttlSeq = _TTLSeqEditor;
 

@@ -173,7 +173,6 @@ namespace BeldaZa
                 return;
             }
 
-            #region NEW CODE
             if (_TTL_LV_selCol == 0)
                 return;
 
@@ -213,16 +212,13 @@ namespace BeldaZa
                 if (seq.Changed)
                     TTL_LV_DisplaySeq();
             }
-            #endregion
-
         }
 
         void TTL_LV_DisplaySeq()
         {
             TTLSequence seq = _TTLSeqEditor;
             ListViewItem lvi;
-            int I;
-            int ldrs_off_duration = -1; // # of ticks the laser should be off
+            int duration = -1; // ms the channel is on
 
             txtTTLDescription.Text = seq.Description;
 
@@ -241,26 +237,24 @@ namespace BeldaZa
                 btnRunTTL.Enabled = false;
             }
 
-            #region PRETTY CODE
             lvTTL.Enabled = false;
             lvTTL.Items.Clear();
 
-            for (I = 0; I < 8; I++)
+            for (int i = 0; i < Support.Message.SEQ_CH_CNT; i++)
             {
-                if (seq.GetOnOff(I))
-                    ldrs_off_duration = seq.OffTime(I) - seq.OnTime(I);
+                if (seq.GetOnOff(i))
+                    duration = seq.OffTime(i) - seq.OnTime(i);
                 else
-                    ldrs_off_duration = 0;
+                    duration = 0;
 
-                lvi = new ListViewItem((I + 1).ToString());
+                lvi = new ListViewItem((i + 1).ToString());
                 
-                ListViewItem.ListViewSubItem subItem = lvi.SubItems.Add(seq.OnTime(I).ToString()); // IMPORTANT - Keep track of what you are changing by TAG
-                subItem.Tag = "ONTIME" + I.ToString();
-                subItem = lvi.SubItems.Add(ldrs_off_duration.ToString());
-                subItem.Tag = "DURATION" + I.ToString();
+                ListViewItem.ListViewSubItem subItem = lvi.SubItems.Add(seq.OnTime(i).ToString()); // IMPORTANT - Keep track of what you are changing by TAG
+                subItem.Tag = "ONTIME" + i.ToString();
+                subItem = lvi.SubItems.Add(duration.ToString());
+                subItem.Tag = "DURATION" + i.ToString();
                 this.lvTTL.Items.Add(lvi);
             }
-            #endregion
             lvTTL.Enabled = true;
             this.Refresh();
         }
@@ -374,7 +368,7 @@ namespace BeldaZa
         private void btnDebugGetAllSeries_Click(object sender, EventArgs e)
         {
             _Msg.TX_SeriesGet();
-            for (int i = 0; i < 25; i++)
+            for (int i = 0; i < Support.Message.SEQ_MAX_CNT; i++)
                 _Msg.TX_SequenceGet(i + 1);
         }
 
@@ -393,7 +387,7 @@ namespace BeldaZa
             try
             {
                 _iSerialNumber = Convert.ToInt32(this.txtDebugSerialNumber.Text);
-                this.txtDebugSerialNumber.Text = _iSerialNumber.ToString(); ;
+                this.txtDebugSerialNumber.Text = _iSerialNumber.ToString();
                 _sSerialNumber = _iSerialNumber.ToString();
                 _Msg.TX_SerialNumber(_iSerialNumber);
             }
@@ -583,7 +577,7 @@ namespace BeldaZa
                 _Msg.TX_SeriesSet(_Series.GetOnOff());
 
                 Sequence seq;
-                for (int i = 0; i < 25; i++)
+                for (int i = 0; i < Support.Message.SEQ_MAX_CNT; i++)
                 {
                     seq = _Series.GetSeq(i);
                     if (seq.Changed == true)

@@ -339,7 +339,7 @@ namespace BeldaZa
                 }
 
                 step = "[Drawing control]";
-                _Drawing = new Drawing(this, 100);
+                _Drawing = new Drawing(this, Support.Message.WAVE_POINTS);
 
                 splashScreen.UpdateProgress(15);
 
@@ -375,7 +375,7 @@ namespace BeldaZa
 				// initial values
 				txtCycleTime.Text = "10000"; 
                 upSeq.Minimum = 1;
-                upSeq.Maximum = 25;
+                upSeq.Maximum = Support.Message.SEQ_MAX_CNT;
 
 				updnRunCount.Minimum = _Config.SeriesRunMin;
 				updnRunCount.Maximum = _Config.SeriesRunMax;
@@ -717,7 +717,7 @@ namespace BeldaZa
 
 			if (type=='S' && value>=1)	// send of series next index
 			{
-                if (Enumerable.Count(_iSequencesSent) > 0)
+                if (_iSequencesSent.Count > 0)
                 {
                     if (value == -1 || _iSequencesSent[_iSequenceSentCounter] != (value - 1))
                     {
@@ -734,7 +734,7 @@ namespace BeldaZa
 				}
 
 				// checking lists and completing the series send down
-                if (_iSequenceSentCounter+1==Enumerable.Count(_iSequencesSent))
+                if (_iSequenceSentCounter+1==_iSequencesSent.Count)
 				{
 					_iSequenceSentCounter = 0;	// reset the counter for use by the framework
 
@@ -967,7 +967,7 @@ namespace BeldaZa
 			}
 
 			// 25 sequences means "EOT" we can display the data to the user
-			if (_iSequenceRequest == 24)
+			if (_iSequenceRequest == Support.Message.SEQ_MAX_CNT - 1)
 			{
 				// testing
 				if (_bCompareTest)
@@ -1108,8 +1108,7 @@ namespace BeldaZa
             }
 
             // build the number anyway
-            string vrstrManual = "700-" + verstrManual + "-" + serstrManual;
-            return vrstrManual;
+            return "700-" + verstrManual + "-" + serstrManual;
         }
         #endregion Configuration and Version Information
 
@@ -1163,7 +1162,7 @@ namespace BeldaZa
 			
 			string s = "SERIES=" + System.Environment.NewLine;
 
-			for (int i = 0; i < 25; i++)
+			for (int i = 0; i < Support.Message.SEQ_MAX_CNT; i++)
 			{
 				if ((i%10)==0) s += "\t";
 
