@@ -228,15 +228,13 @@ namespace BeldaZa.Support
 
         public Point TuneZeroPoint()                        // these are the frame coordinates of zero and 800mV
             {
-            Point p = new Point(_iTuneZeroX, _iTuneZeroY);
-            return p;
+            return new Point(_iTuneZeroX, _iTuneZeroY);
 
             }
 
         public Point TuneHighPoint()
             {
-            Point p = new Point(_iTuneHighX, _iTuneHighY);
-            return p;
+            return new Point(_iTuneHighX, _iTuneHighY);
             }
 
         //AAAAAAAAAAAAAAAAAAAAAAAAA   TUNE RELATED                                                 AAAAAAAAAAAAAAAAAAAAAAAAAAAAA

@@ -392,7 +392,7 @@ namespace BeldaZa.Support
             _main._Msg.TX_SeriesGet();
             _main._Msg.TX_HardwareTriggerGet();
 
-            for (int i = 0; i < 25; i++)
+            for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 _main._Msg.TX_SequenceGet(i + 1);
             }
@@ -434,7 +434,7 @@ namespace BeldaZa.Support
 
         public bool Good()
         {
-            return (us == UnitState.NoUnit) ? false : true;
+            return us != UnitState.NoUnit;
         }
 
         // ------------ logging stuff

@@ -47,17 +47,17 @@ namespace BeldaZa.Support
 			return true;
 		}
 
-		public static bool VerifyDirectory(string wavPath, bool bCreate) 
+		public static bool VerifyDirectory(string dirPath, bool bCreate) 
 		{
 			bool exists = false;
 			try
 			{
-				exists = System.IO.Directory.Exists(wavPath);
+				exists = System.IO.Directory.Exists(dirPath);
 				if(!exists) 
 				{
 					if(bCreate)								// if allowed
 					{
-						System.IO.Directory.CreateDirectory(wavPath);
+						System.IO.Directory.CreateDirectory(dirPath);
 						exists = true;
 					}
 				}
@@ -72,10 +72,8 @@ namespace BeldaZa.Support
 
 		public static string CreateTextFileName(string path, string start)
 		{
-			string			strFilePath = "";
 			System.DateTime t = System.DateTime.Now;
-			strFilePath = Path.Combine(path, start + "_" + t.ToString("yyyy_MM_dd_HHmmss") + ".txt");
-			return strFilePath;
+			return Path.Combine(path, start + "_" + t.ToString("yyyy_MM_dd_HHmmss") + ".txt");
 		}
 
         #region Assembly Attribute Accessors
@@ -185,8 +183,7 @@ namespace BeldaZa.Support
 		{
 			get
 			{
-				string[] ports = SerialPort.GetPortNames();
-				return ports;
+				return SerialPort.GetPortNames();
 			}
 		}
 

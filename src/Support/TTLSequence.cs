@@ -263,9 +263,7 @@ namespace BeldaZa.Support {
         //cycle - the last end time
         public int DeadTime()
         {
-            int iLag = 0;
-            iLag = CycleTime - CycleTime_MinLegal();
-            return iLag;
+            return CycleTime - CycleTime_MinLegal();
         }
         public override string ToString()
         {
@@ -460,7 +458,6 @@ namespace BeldaZa.Support {
         public string Compare(TTLSequence seq)
         {
             bool bMatch = true;
-            string str = "";
             string strResult = "";
 
             if (OnOff != seq.OnOff) {
@@ -489,8 +486,7 @@ namespace BeldaZa.Support {
                 strResult = " FAILED";
             }
 
-            str = "SEQ" + this.Num.ToString()+ strResult  + Environment.NewLine + str;
-            return str;
+            return "SEQ" + this.Num.ToString() + strResult + Environment.NewLine;
         }
 
         // setup for a random TTL sequence
