@@ -48,7 +48,7 @@ namespace Galileo.Tests
                 C<Button>(main, "btnFileOpen").PerformClick();
         }
 
-        // Job 1 without a unit: window titled from the assembly, four tabs, NOT READY in red.
+        // Without a unit: the window titled from the assembly, four tabs, NOT READY in red.
         [Fact]
         public void StartsNotReadyWithoutUnit()
         {
@@ -64,7 +64,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 2: a series file is read, validated and shown in the editor.
+        // A series file is read, validated and shown in the editor.
         [Fact]
         public void OpensSeriesFile()
         {
@@ -79,7 +79,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 1: the series file opened last is back in the editor at the next start.
+        // The series file opened last is back in the editor at the next start.
         [Fact]
         public void ReloadsLastSeriesFileAtStart()
         {
@@ -121,7 +121,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 3: save as writes the editor's series; the file reads back equal.
+        // Save as writes the editor's series; the file reads back equal.
         [Fact]
         public void SavesSeriesAsFileThatReadsBackEqual()
         {
@@ -144,7 +144,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 4: compare writes a line per sequence into the debug pane.
+        // Compare writes a line per sequence into the debug pane.
         [Fact]
         public void ComparesSeriesFileWithEditor()
         {
@@ -173,7 +173,7 @@ namespace Galileo.Tests
             Ui.Raise(item, "OnKeyPress", new KeyPressEventArgs('\r'));
         }
 
-        // Job 5: sequence chooser, on/off, repeats, description, cycle time and the channel list.
+        // Sequence chooser, on/off, repeats, description, cycle time and the channel list.
         [Fact]
         public void EditsSequence()
         {

@@ -5,7 +5,7 @@ namespace Galileo.Tests
 {
     public class SelfTests
     {
-        // Job 14: the program's own protocol and series XML self-tests pass.
+        // The program's own protocol and series XML self-tests pass.
         [Fact]
         public void ProtocolAndSeriesSelfTestsPass()
         {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Galileo.Tests
 {
-    // The jobs that need the unit, against its stand-in over a pseudo-terminal.
+    // The tests that need the unit, against its stand-in over a pseudo-terminal.
     public class UnitTests
     {
         static T C<T>(Main main, string name) { return Ui.Get<T>(main, name); }
@@ -72,7 +72,7 @@ namespace Galileo.Tests
             return main._SM.State() == StateMachine.UnitState.Idle;
         }
 
-        // Job 1: the comm thread opens the port, the unit answers and its series comes down.
+        // The comm thread opens the port, the unit answers and its series comes down.
         [Fact]
         public void ConnectsAndDownloadsTheUnitsSeries()
         {
@@ -90,7 +90,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 6: Z and the changed S go down, the editor is locked until the unit acknowledges.
+        // Z and the changed S go down, the editor is locked until the unit acknowledges.
         [Fact]
         public void SendsChangedSequencesToTheUnit()
         {
@@ -119,7 +119,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 7: RUN with a count; the U messages update the screen, a run log is written, the end brings idle.
+        // RUN with a count; the U messages update the screen, a run log is written, the end brings idle.
         [Fact]
         public void RunsTheSeriesToItsEnd()
         {
@@ -198,7 +198,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 8: the trigger mode goes to the unit and comes back from it at the next connect.
+        // The trigger mode goes to the unit and comes back from it at the next connect.
         [Fact]
         public void SetsTheHardwareTrigger()
         {
@@ -240,7 +240,7 @@ namespace Galileo.Tests
             Ui.Raise(item, "OnKeyPress", new KeyPressEventArgs('\r'));
         }
 
-        // Job 9: open a TTL file, edit, save as, send (L), RUN TTL and STOP.
+        // Open a TTL file, edit, save as, send (L), RUN TTL and STOP.
         [Fact]
         public void OpensEditsSavesSendsAndRunsTTL()
         {
@@ -306,7 +306,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 10: waveforms plotted with counter and rise time; delay + and - within the unit's limits.
+        // Waveforms plotted with counter and rise time; delay + and - within the unit's limits.
         [Fact]
         public void TunesADelayChannel()
         {
@@ -349,7 +349,7 @@ namespace Galileo.Tests
                 tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Maintenance");
         }
 
-        // Job 11: Ctrl+M and the password open Maintenance; relay, pressure units and calibration.
+        // Ctrl+M and the password open Maintenance; relay, pressure units and calibration.
         [Fact]
         public void MaintenanceReadsPressureAndCalibrates()
         {
@@ -390,7 +390,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 12: the query buttons, the serial number, the bad messages and the debug pane.
+        // The query buttons, the serial number, the bad messages and the debug pane.
         [Fact]
         public void DebugButtonsQueryTheUnit()
         {
@@ -504,7 +504,7 @@ namespace Galileo.Tests
             });
         }
 
-        // Job 13: unsaved changes ask first; a running unit is stopped; the comm thread ends.
+        // Unsaved changes ask first; a running unit is stopped; the comm thread ends.
         [Fact]
         public void ExitAsksStopsTheUnitAndEndsTheCommThread()
         {
