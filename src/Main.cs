@@ -85,7 +85,7 @@ namespace BeldaZa
 			if (_TTLSeqEditor == null)
 			{
                 // reset the UI and the current series to empty
-                _TTLSeqEditor = new TTLSequence(25, _Config);
+                _TTLSeqEditor = new TTLSequence(Support.Message.SEQ_MAX_CNT, _Config);
             }
         }
 

@@ -35,7 +35,7 @@ namespace BeldaZa.Support
             _main = caller;
             _points = wavePoints;
             Testrnd = new Random();
-            brushes = new SolidBrush[8];
+            brushes = new SolidBrush[Message.SEQ_CH_CNT];
             brushes[0] = new SolidBrush(Color.Red);
             brushes[1] = new SolidBrush(Color.Orange);
             brushes[2] = new SolidBrush(Color.Yellow);
@@ -54,7 +54,7 @@ namespace BeldaZa.Support
         public void RunDraw(PaintEventArgs e, int topX, int topY, int width, int height)
             {
             int i, x, y;
-            int boxHeight = height / 8;
+            int boxHeight = height / Message.SEQ_CH_CNT;
             int onvalue = 0;
             int boxWidth = width;
             Rectangle box;
@@ -62,7 +62,7 @@ namespace BeldaZa.Support
             p1 = new Point();
             p2 = new Point();
 
-            box = new Rectangle(topX, topY, boxWidth, 8 * boxHeight);
+            box = new Rectangle(topX, topY, boxWidth, Message.SEQ_CH_CNT * boxHeight);
             e.Graphics.DrawRectangle(penBlack, box);
 
             if (SeqRunning == null) return;
@@ -71,7 +71,7 @@ namespace BeldaZa.Support
             int[] offTime     = SeqRunning.OffTimes();
             double scale      = ((cycleTime * 1d) / (boxWidth));
 
-            for (i = 0; i < 8; i++)
+            for (i = 0; i < Message.SEQ_CH_CNT; i++)
                 {
                 onvalue = offTime[i] - onTime[i];
                 y         = topY + i * boxHeight;
@@ -106,7 +106,7 @@ namespace BeldaZa.Support
             int width         = boxWidth;
             int topX          = boxX;                                     // because box starts at the left, no scrolling
             int topY          = boxHeight + boxY + valueHeight / 2;       // the middle of the box heignt
-            Rectangle box = new Rectangle(topX, topY, width, 8 * valueHeight);
+            Rectangle box = new Rectangle(topX, topY, width, Message.SEQ_CH_CNT * valueHeight);
             e.Graphics.DrawRectangle(penBlack, box);
 
             if (_main._SeqEditor == null) return;
@@ -115,7 +115,7 @@ namespace BeldaZa.Support
             int[] onTime = _main._SeqEditor.OnTimes();
             int[] offTime = _main._SeqEditor.OffTimes();
 
-            for (i = 0; i < 8; i++)
+            for (i = 0; i < Message.SEQ_CH_CNT; i++)
                 {
                 onvalue = offTime[i] - onTime[i];
                 y = topY + i * valueHeight;
@@ -159,7 +159,7 @@ namespace BeldaZa.Support
             int StartNoise = 0;
             string riseTimeString = "???";
 
-            if (_dTuningData.GetLength(0) < 100)
+            if (_dTuningData.GetLength(0) < _points)
                 return riseTimeString;
 
             for (i = 0; i < LEADING_ZERO_AVERAGE; i++)         // get leading zeros
@@ -316,7 +316,7 @@ namespace BeldaZa.Support
 
             Point p1 = new Point();
             Point p2 = new Point();
-            int points = 100;
+            int points = _points;
             double scalex = width * 1.0 / (points + 1);
             double scaley = ((MaxValue - MinValue) / (height * 1.0));
 
@@ -422,7 +422,7 @@ namespace BeldaZa.Support
                 dArray[i] = (int)(max + ((1 - Math.Cos(Index / 5.0)) * oShoot * max));
                 }
 
-            for (i = lag + rise + overShootLength; i < 100; i++)
+            for (i = lag + rise + overShootLength; i < _points; i++)
                 dArray[i] = max + (int)((testRnd.NextDouble() - 0.50) * 20);
 
             return dArray;

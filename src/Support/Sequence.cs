@@ -23,8 +23,8 @@ namespace BeldaZa.Support {
 
         //////////////////////////////////////////////////////////////////////////
         // Sequence variable
-        int[] _iOnTime = new int[8];
-        int[] _iOffTime = new int[8];
+        int[] _iOnTime = new int[Message.SEQ_CH_CNT];
+        int[] _iOffTime = new int[Message.SEQ_CH_CNT];
         //////////////////////////////////////////////////////////////////////////
         public Sequence(int num, Config config)
         {
@@ -39,7 +39,7 @@ namespace BeldaZa.Support {
             CycleTime = _config.CycleMin;
             Changed = true;
             OnOff = false;
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 _iOnTime[i] = 0;
                 _iOffTime[i] = 50;
             }
@@ -59,14 +59,14 @@ namespace BeldaZa.Support {
         // a channel is off when its off time is 0
         public bool GetOnOff(int chan)
         {
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return false;
             }
             return _iOffTime[chan] != 0;
         }
         public void SetOnOff(int chan, bool set)
         {
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return;
             }
             if (set) {
@@ -77,7 +77,7 @@ namespace BeldaZa.Support {
         }
         public int OnTime(int chan)
         {
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return -1;
             }
             return _iOnTime[chan];
@@ -85,7 +85,7 @@ namespace BeldaZa.Support {
         public void OnTime(int chan, int value)
         {
             int diff = 0;
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return;
             }
             diff = value - _iOnTime[chan];
@@ -96,14 +96,14 @@ namespace BeldaZa.Support {
         }
         public int OffTime(int chan)
         {
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return -1;
             }
             return _iOffTime[chan];
         }
         public void OffTime(int chan, int value)
         {
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return;
             }
             _iOffTime[chan] = value;
@@ -112,10 +112,10 @@ namespace BeldaZa.Support {
         {
             Runs = runs;
             CycleTime = cycletime;
-            if (on.GetLength(0) != 8 || off.GetLength(0) != 8) {
+            if (on.GetLength(0) != Message.SEQ_CH_CNT || off.GetLength(0) != Message.SEQ_CH_CNT) {
                 return false;
             }
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 _iOnTime[i] = on[i];
                 _iOffTime[i] = off[i];
             }
@@ -132,7 +132,7 @@ namespace BeldaZa.Support {
         {
             ErrorStr = "SEQ#" + Num.ToString();
             //Num range
-            if (Num < 1 || Num > 25) {
+            if (Num < 1 || Num > Message.SEQ_MAX_CNT) {
                 ErrorStr += ", illegal seq number";
                 return false;
             }
@@ -142,7 +142,7 @@ namespace BeldaZa.Support {
                 return false;
             }
             //test each individual channel: on off and duration
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 ErrorStr = "SEQ#" + Num.ToString() + ", Chan" + (i + 1).ToString() + " ";
                 //OFF => on time = 0
                 if (_iOffTime[i] == 0) {
@@ -202,7 +202,7 @@ namespace BeldaZa.Support {
         public int CycleTime_MinLegal()
         {
             int iMax = 0;
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 if (iMax < _iOffTime[i]) {
                     iMax = _iOffTime[i];
                 }
@@ -225,7 +225,7 @@ namespace BeldaZa.Support {
             if (ErrorStr != "") {
                 str = str + "ERROR:" + ErrorStr + Environment.NewLine;
             }
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 if (_iOffTime[i] != 0) {
                     str = str + (i + 1).ToString() + ": " + _iOnTime[i].ToString() + "-" + _iOffTime[i].ToString() + Environment.NewLine;
                 }
@@ -242,7 +242,7 @@ namespace BeldaZa.Support {
             writer.WriteElementString(RUNS_STR, Runs.ToString());
             writer.WriteElementString(CYCLE_STR, CycleTime.ToString());
             writer.WriteElementString(TEXT_STR, Description);
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 writer.WriteStartElement(CHAN_STR);
                 writer.WriteAttributeString(NUM_STR, (i + 1).ToString());
                 writer.WriteElementString(ONTIME_STR, _iOnTime[i].ToString());
@@ -270,7 +270,7 @@ namespace BeldaZa.Support {
                 if (node.ChildNodes.Count > 1) {
                     val = node.Attributes.GetNamedItem(NUM_STR).InnerText;
                     i = Convert.ToInt32(val);
-                    if (i != chan + 1 || chan >= 8) {
+                    if (i != chan + 1 || chan >= Message.SEQ_CH_CNT) {
                         throw new Exception("Failed xml read, Sequence [channel number failed match]");
                     }
                     foreach (XmlNode subnode in node.ChildNodes) {
@@ -310,7 +310,7 @@ namespace BeldaZa.Support {
         {
             bool bMatch = (OnOff == seq.OnOff) && (Runs == seq.Runs) && (CycleTime == seq.CycleTime);
 
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 if (_iOnTime[i] != seq._iOnTime[i] || _iOffTime[i] != seq._iOffTime[i]) {
                     bMatch = false;
                 }
@@ -325,7 +325,7 @@ namespace BeldaZa.Support {
             Runs = rnd1.Next(_config.SeqRunMin, _config.SeqRunMax + 1);
             CycleTime = rnd1.Next(_config.CycleMin, _config.CycleMax + 1);
             //per-channel setup, pulses end within the cycle
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 int dur = rnd1.Next(_config.DurationMin, Math.Min(_config.DurationMax, CycleTime) + 1);
                 if (rnd1.NextDouble() > 0.5 && dur < CycleTime) {
                     _iOnTime[i] = rnd1.Next(_config.OnMin, Math.Min(_config.OnMax, CycleTime - dur) + 1);

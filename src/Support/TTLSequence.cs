@@ -29,8 +29,8 @@ namespace BeldaZa.Support {
 
         //////////////////////////////////////////////////////////////////////////
         // Sequence variable
-        int[] _iOnTime = new int[8];
-        int[] _iOffTime = new int[8];
+        int[] _iOnTime = new int[Message.SEQ_CH_CNT];
+        int[] _iOffTime = new int[Message.SEQ_CH_CNT];
         DateTime _date = DateTime.Now;
         //////////////////////////////////////////////////////////////////////////
         public TTLSequence(int num, Config config)
@@ -46,7 +46,7 @@ namespace BeldaZa.Support {
             CycleTime = _config.CycleMin;
             Changed = true;
             OnOff = false;
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 _iOnTime[i] = 0;
                 _iOffTime[i] = 50;
             }
@@ -70,7 +70,7 @@ namespace BeldaZa.Support {
         }
         public void SetOnOff(int chan, bool set)
         {
-            if(chan<0 || chan >=8)
+            if(chan<0 || chan >=Message.SEQ_CH_CNT)
             {
                 return;
             }
@@ -87,7 +87,7 @@ namespace BeldaZa.Support {
         }
         public int OnTime(int chan) 
         {
-            if(chan<0 || chan >=8)
+            if(chan<0 || chan >=Message.SEQ_CH_CNT)
             {
                 return -1;
             }
@@ -96,7 +96,7 @@ namespace BeldaZa.Support {
         public void OnTime(int chan, int value)
         {
             int diff = 0;
-            if (chan < 0 || chan >= 8) {
+            if (chan < 0 || chan >= Message.SEQ_CH_CNT) {
                 return;
             }
             diff = value - _iOnTime[chan];
@@ -110,7 +110,7 @@ namespace BeldaZa.Support {
         }
         public int OffTime(int chan) 
         {
-            if(chan<0 || chan >=8)
+            if(chan<0 || chan >=Message.SEQ_CH_CNT)
             {
                 return -1;
             }
@@ -118,7 +118,7 @@ namespace BeldaZa.Support {
         }
         public void OffTime(int chan, int value)
         {
-            if(chan<0 || chan >=8)
+            if(chan<0 || chan >=Message.SEQ_CH_CNT)
             {
                 return;
             }
@@ -133,10 +133,10 @@ namespace BeldaZa.Support {
         {
             Runs = runs;
             CycleTime = cycletime;
-            if (on.GetLength(0) != 8 || off.GetLength(0) != 8) {
+            if (on.GetLength(0) != Message.SEQ_CH_CNT || off.GetLength(0) != Message.SEQ_CH_CNT) {
                 return false;
             }
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 _iOnTime[i] = on[i];
                 _iOffTime[i] = off[i];
             }
@@ -161,7 +161,7 @@ namespace BeldaZa.Support {
         {
             ErrorStr = "SEQ#" + Num.ToString();
             //Num range
-            if (Num < 1 || Num > 25) {
+            if (Num < 1 || Num > Message.SEQ_MAX_CNT) {
                 ErrorStr += ", illegal seq number";
                 return false;
             }
@@ -171,12 +171,12 @@ namespace BeldaZa.Support {
                 return false;
             }
             //channel arrays
-            if (_iOnTime.GetLength(0) != 8 || _iOffTime.GetLength(0) != 8) {
+            if (_iOnTime.GetLength(0) != Message.SEQ_CH_CNT || _iOffTime.GetLength(0) != Message.SEQ_CH_CNT) {
                 ErrorStr += ", illegal channels";
                 return false;
             }
             //test each individual channel: on off and duration
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 ErrorStr = "SEQ#" + Num.ToString() + ", Chan" + (i + 1).ToString() + " ";
                 //OFF => on time = 0
                 if (_iOffTime[i] == 0) {
@@ -252,7 +252,7 @@ namespace BeldaZa.Support {
         public int CycleTime_MinLegal()
         {
             int iMax = 0;
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 //find max end time
                 if (iMax < _iOffTime[i]) {
                     iMax = _iOffTime[i];
@@ -276,7 +276,7 @@ namespace BeldaZa.Support {
             if (ErrorStr != "") {
                 str = str + "ERROR:" + ErrorStr + Environment.NewLine;
             }
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 if (_iOffTime[i] != 0) {
                     str = str + (i + 1).ToString() + ": " + _iOnTime[i].ToString() + "-" + _iOffTime[i].ToString() + Environment.NewLine;
                 }
@@ -314,7 +314,7 @@ namespace BeldaZa.Support {
                      writer.WriteElementString(CYCLE_STR, CycleTime.ToString());
                     writer.WriteElementString(TEXT_STR, Description);
                         //loop here for the set
-                        for(i=0; i<8; i++)
+                        for(i=0; i<Message.SEQ_CH_CNT; i++)
                         {
                             writer.WriteStartElement(CHAN_STR);
                                 writer.WriteAttributeString(NUM_STR, (i+1).ToString());
@@ -472,7 +472,7 @@ namespace BeldaZa.Support {
                 bMatch = false;
             }
 
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 if (_iOnTime[i] != seq._iOnTime[i]) {
                     bMatch = false;
                 }
@@ -506,7 +506,7 @@ namespace BeldaZa.Support {
                 CycleTime = 1000;
             }
             //per-channel setup
-            for (int i = 0; i < 8; i++) {
+            for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
                 if (rnd1.NextDouble() > 0.5) {
                     bOn = true;
                 } else {
