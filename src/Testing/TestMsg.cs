@@ -19,7 +19,7 @@ namespace BeldaZa.Testing
         {
             byte[] data = new byte[2];
             byte[] num = Encoding.ASCII.GetBytes("99");
-            PackDataStart(ref data, Convert.ToByte('D'), num);
+            PackDataStart(ref data, HEADER_D, num);
             EncodeData(ref data);
             return data;
         }
@@ -28,7 +28,7 @@ namespace BeldaZa.Testing
         {
             byte[] data = new byte[2];
             byte[] num = Encoding.ASCII.GetBytes("32010");
-            PackDataStart(ref data, Convert.ToByte('R'), num);
+            PackDataStart(ref data, HEADER_R, num);
             EncodeData(ref data);
             return data;
         }
@@ -52,7 +52,7 @@ namespace BeldaZa.Testing
         public byte[] SendBadChecksum()
         {
             byte[] data = new byte[1];
-            data[0] = Convert.ToByte('p');
+            data[0] = HEADER_p;
             EncodeData(ref data);
             data[3] ^= 90;
             return data;
@@ -64,7 +64,7 @@ namespace BeldaZa.Testing
             byte[] randomBytes = new byte[20];
             badvalues.NextBytes(randomBytes);
             byte[] versionMsg = new byte[1];
-            versionMsg[0] = Convert.ToByte('v');
+            versionMsg[0] = HEADER_v;
             EncodeData(ref versionMsg);
             for (int i = 0; i < 20; i++)
             {
@@ -276,13 +276,13 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed version encode test");
             }
-            if (msg[0] != Convert.ToByte('v'))
+            if (msg[0] != HEADER_v)
             {
                 throw new Exception("Failed version encode test");
             }
 
             byte[] update = new byte[2];
-            update[0] = Convert.ToByte('U');
+            update[0] = HEADER_U;
             update[1] = Convert.ToByte(state ? '1' : '0');
             InsertIntoOutBuffer(update);
             for (int attempt = 0; attempt < 3; attempt++)

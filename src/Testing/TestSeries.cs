@@ -28,6 +28,6 @@ public class TestSeries {
 				_main.PostResults("ERROR: XML read of series failed");
 		   }       
 			return true;
-		}//end XMLtesting
+		}//end XMLTesting
 	} //end of class TestSeries
 } //end of namespace
