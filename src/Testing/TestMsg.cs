@@ -313,7 +313,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed delay encode test");
             }
-            if (msg[0] != Convert.ToByte('D'))
+            if (msg[0] != HEADER_D)
             {
                 throw new Exception("Failed delay encode test");
             }
@@ -338,7 +338,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed delay encode test");
             }
-            if (msg[0] != Convert.ToByte('d'))
+            if (msg[0] != HEADER_d)
             {
                 throw new Exception("Failed delay encode test");
             }
@@ -355,7 +355,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed run encode test");
             }
-            if (msg[0] != Convert.ToByte('R'))
+            if (msg[0] != HEADER_R)
             {
                 throw new Exception("Failed run encode test");
             }
@@ -371,7 +371,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed Stop encode test");
             }
-            if (msg[0] != Convert.ToByte('X'))
+            if (msg[0] != HEADER_X)
             {
                 throw new Exception("Failed Stop encode test");
             }
@@ -382,7 +382,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed serial number encode test");
             }
-            if (msg[0] != Convert.ToByte('N'))
+            if (msg[0] != HEADER_N)
             {
                 throw new Exception("Failed serial number encode test");
             }
@@ -398,7 +398,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed PRESSURE encode test");
             }
-            if (msg[0] != Convert.ToByte('P'))
+            if (msg[0] != HEADER_P)
             {
                 throw new Exception("Failed PRESSURE encode test");
             }
@@ -415,7 +415,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed PRESSURE encode test");
             }
-            if (msg[0] != Convert.ToByte('p'))
+            if (msg[0] != HEADER_p)
             {
                 throw new Exception("Failed PRESSURE encode test");
             }
@@ -426,7 +426,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed CALIBRATION encode test");
             }
-            if (msg[0] != Convert.ToByte('C'))
+            if (msg[0] != HEADER_C)
             {
                 throw new Exception("Failed CALIBRATION encode test");
             }
@@ -441,7 +441,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed CALIBRATION encode test");
             }
-            if (msg[0] != Convert.ToByte('c'))
+            if (msg[0] != HEADER_c)
             {
                 throw new Exception("Failed CALIBRATION encode test");
             }
@@ -459,7 +459,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('S'))
+            if (msg[0] != HEADER_S)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -489,7 +489,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('s'))
+            if (msg[0] != HEADER_s)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -510,7 +510,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('Z'))
+            if (msg[0] != HEADER_Z)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -530,7 +530,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('z'))
+            if (msg[0] != HEADER_z)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -541,7 +541,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('U'))
+            if (msg[0] != HEADER_U)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -556,7 +556,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('T'))
+            if (msg[0] != HEADER_T)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -577,7 +577,7 @@ namespace BeldaZa.Testing
             {
                 throw new Exception("Failed generic encode test");
             }
-            if (msg[0] != Convert.ToByte('e'))
+            if (msg[0] != HEADER_e)
             {
                 throw new Exception("Failed version encode test");
             }
@@ -588,7 +588,7 @@ namespace BeldaZa.Testing
             _parsed.Clear();
 
             byte[] data = new byte[5];
-            data[0] = Convert.ToByte('v');
+            data[0] = HEADER_v;
             data[1] = Convert.ToByte('A');
             data[2] = Convert.ToByte('1');
             data[3] = Convert.ToByte('2');
@@ -602,30 +602,30 @@ namespace BeldaZa.Testing
             byte[] ok = Encoding.ASCII.GetBytes(OK_STR);
             byte[] bad = Encoding.ASCII.GetBytes(badText);
 
-            PackDataStart(ref data, Convert.ToByte('R'), ok);
+            PackDataStart(ref data, HEADER_R, ok);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
-            PackDataStart(ref data, Convert.ToByte('D'), ok);
+            PackDataStart(ref data, HEADER_D, ok);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
-            PackDataStart(ref data, Convert.ToByte('C'), ok);
+            PackDataStart(ref data, HEADER_C, ok);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
 
-            DecodeThisOk(Convert.ToByte('P'));
-            DecodeThisOk(Convert.ToByte('G'));
-            DecodeThisOk(Convert.ToByte('F'));
-            DecodeThisOk(Convert.ToByte('B'));
-            DecodeThisOk(Convert.ToByte('S'));
-            DecodeThisOk(Convert.ToByte('T'));
-            DecodeThisOk(Convert.ToByte('Z'));
-            DecodeThisOk(Convert.ToByte('W'));
-            DecodeThisOk(Convert.ToByte('N'));
+            DecodeThisOk(HEADER_P);
+            DecodeThisOk(HEADER_G);
+            DecodeThisOk(HEADER_F);
+            DecodeThisOk(HEADER_B);
+            DecodeThisOk(HEADER_S);
+            DecodeThisOk(HEADER_T);
+            DecodeThisOk(HEADER_Z);
+            DecodeThisOk(HEADER_W);
+            DecodeThisOk(HEADER_N);
 
-            PackDataStart(ref data, Convert.ToByte('Z'), bad);
+            PackDataStart(ref data, HEADER_Z, bad);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
@@ -635,11 +635,11 @@ namespace BeldaZa.Testing
             RX_Process();
 
             byte[] num = Encoding.ASCII.GetBytes("123");
-            PackDataStart(ref data, Convert.ToByte('d'), num);
+            PackDataStart(ref data, HEADER_d, num);
             EncodeData(ref data);
             InBuffer(data);
             num = Encoding.ASCII.GetBytes("12.34");
-            PackDataStart(ref data, Convert.ToByte('p'), num);
+            PackDataStart(ref data, HEADER_p, num);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
@@ -649,7 +649,7 @@ namespace BeldaZa.Testing
 
             num = Encoding.ASCII.GetBytes("123");
             byte[] nextNum = Encoding.ASCII.GetBytes("456");
-            PackDataStart(ref data, Convert.ToByte('U'), num);
+            PackDataStart(ref data, HEADER_U, num);
             PackDataAddNextNum(ref data, nextNum);
             EncodeData(ref data);
             InBuffer(data);
@@ -663,7 +663,7 @@ namespace BeldaZa.Testing
             {
                 num[i * 2] = (byte)i;
             }
-            PackDataStart(ref data, Convert.ToByte('W'), num);
+            PackDataStart(ref data, HEADER_W, num);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
@@ -673,7 +673,7 @@ namespace BeldaZa.Testing
 
             num = Encoding.ASCII.GetBytes("3");
             nextNum = Encoding.ASCII.GetBytes("1010");
-            PackDataStart(ref data, Convert.ToByte('s'), num);
+            PackDataStart(ref data, HEADER_s, num);
             PackDataAddNextNum(ref data, nextNum);
             int[] firstValues = new int[SEQ_CH_CNT];
             int[] secondValues = new int[SEQ_CH_CNT];
@@ -694,7 +694,7 @@ namespace BeldaZa.Testing
             RX_Process();
 
             num = Encoding.ASCII.GetBytes("0");
-            PackDataStart(ref data, Convert.ToByte('z'), num);
+            PackDataStart(ref data, HEADER_z, num);
             for (int i = 1; i < SEQ_MAX_CNT; i++)
             {
                 char onOff = (i % 2 == 1) ? '1' : '0';
@@ -710,20 +710,20 @@ namespace BeldaZa.Testing
 
             num = Encoding.ASCII.GetBytes("175");
             nextNum = Encoding.ASCII.GetBytes("1.55");
-            PackDataStart(ref data, Convert.ToByte('c'), num);
+            PackDataStart(ref data, HEADER_c, num);
             PackDataAddNextNum(ref data, nextNum);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
 
             num = Encoding.ASCII.GetBytes("2");
-            PackDataStart(ref data, Convert.ToByte('E'), num);
+            PackDataStart(ref data, HEADER_E, num);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
 
             num = Encoding.ASCII.GetBytes("1");
-            PackDataStart(ref data, Convert.ToByte('e'), num);
+            PackDataStart(ref data, HEADER_e, num);
             EncodeData(ref data);
             InBuffer(data);
             RX_Process();
