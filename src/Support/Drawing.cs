@@ -347,15 +347,15 @@ namespace BeldaZa.Support
             const int TICMARKS = 5;
             for (int i = 0; i < TICMARKS; i++)
                 {
-                p1.X = WaveformX + (int)(((i + 1) * width / 5.0));
+                p1.X = WaveformX + (i + 1) * width / TICMARKS;
                 p1.Y = WaveformY;
-                p2.X = WaveformX + (int)(((i + 1) * width)) / 5;
+                p2.X = WaveformX + (i + 1) * width / TICMARKS;
                 p2.Y = WaveformY + 12;
                 e.Graphics.DrawLine(drawPen, p1, p2);
 
-                p1.X = WaveformX + (int)(((i + 1) * width / 5.0));
+                p1.X = WaveformX + (i + 1) * width / TICMARKS;
                 p1.Y = WaveformY + height;
-                p2.X = WaveformX + (int)(((i + 1) * width)) / 5;
+                p2.X = WaveformX + (i + 1) * width / TICMARKS;
                 p2.Y = WaveformY + height - 12;
                 e.Graphics.DrawLine(drawPen, p1, p2);
                 }
