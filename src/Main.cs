@@ -1119,10 +1119,10 @@ namespace BeldaZa
         /// <param name="errstr">The error string to be displayed.</param>
         public void PostMsgFatalError(string errstr)
 		{
-			StateMachine.UnitState es = _SM.State();
+			StateMachine.UnitState unitstate = _SM.State();
 
 			_bFileSendError = true;
-			if (es != StateMachine.UnitState.NoUnit)	// only once the Unit is on line
+			if (unitstate != StateMachine.UnitState.NoUnit)	// only once the Unit is on line
 			{
                 if (errstr == "")
                 {
