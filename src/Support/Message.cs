@@ -308,7 +308,7 @@ namespace BeldaZa.Support
         {
             ParseState state = ParseState.FindStartChar;
             bool keepCheckingInBuffer = true;
-            byte[] array;
+            byte[] inBuffer;
             int inBufferPos = 0;
             bool bDecodedSomething = false;
             int startPos = -1;
@@ -317,12 +317,12 @@ namespace BeldaZa.Support
             bool bChecksumFailed = false;
             bool bWaveform = false;
 
-            // copy _in to array so that we can remove entries from the queue when necessary
+            // copy _in to inBuffer so that we can remove entries from the queue when necessary
             // so that the queue doesn't get too bloated.
-            array = new byte[_in.Count];
-            _in.CopyTo(array, 0);
+            inBuffer = new byte[_in.Count];
+            _in.CopyTo(inBuffer, 0);
 
-            if (inBufferPos == array.GetLength(0))
+            if (inBufferPos == inBuffer.GetLength(0))
             {
                 keepCheckingInBuffer = false;
             }
@@ -333,7 +333,7 @@ namespace BeldaZa.Support
                 {
                     case ParseState.FindStartChar:
                         {
-                            if (array[inBufferPos] == STARTCHAR)
+                            if (inBuffer[inBufferPos] == STARTCHAR)
                             {
                                 startPos = inBufferPos;
 
@@ -343,11 +343,11 @@ namespace BeldaZa.Support
                         break;
                     case ParseState.FindCommandChar:
                         {
-                            cmd = array[inBufferPos];
+                            cmd = inBuffer[inBufferPos];
 
                             if (cmd == HEADER_W) // read waveform
                             {
-                                if (array.GetLength(0) >= (startPos + WAVE_POINTS*2) + 1 + 2)
+                                if (inBuffer.GetLength(0) >= (startPos + WAVE_POINTS*2) + 1 + 2)
                                 {
                                     inBufferPos += (WAVE_POINTS * 2);
                                     state = ParseState.FindEndChar;
@@ -368,11 +368,11 @@ namespace BeldaZa.Support
                         break;
                     case ParseState.FindEndChar:
                         {
-                            if (array[inBufferPos] == FINISHCHAR)
+                            if (inBuffer[inBufferPos] == FINISHCHAR)
                             {
-                                if (inBufferPos + 2 < array.GetLength(0))
+                                if (inBufferPos + 2 < inBuffer.GetLength(0))
                                 {
-                                    if (array[(inBufferPos + 2)] == TERMCHAR)
+                                    if (inBuffer[(inBufferPos + 2)] == TERMCHAR)
                                     {
                                         endPos = (inBufferPos + 2);
                                         state = ParseState.VerifyCheckSum;
@@ -391,7 +391,7 @@ namespace BeldaZa.Support
                             {
                                 state = ParseState.FindTermChar;
                             }
-                            else if (VerifyCheckSum(array, startPos, endPos))
+                            else if (VerifyCheckSum(inBuffer, startPos, endPos))
                             {
                                 state = ParseState.FindTermChar;
                             }
@@ -405,7 +405,7 @@ namespace BeldaZa.Support
                         break;
                     case ParseState.FindTermChar:
                         {
-                            if (array[inBufferPos] == TERMCHAR)
+                            if (inBuffer[inBufferPos] == TERMCHAR)
                             {
                                 int i;
 
@@ -436,7 +436,7 @@ namespace BeldaZa.Support
                 }
 
                 inBufferPos++;
-                if (inBufferPos == array.GetLength(0))
+                if (inBufferPos == inBuffer.GetLength(0))
                 {
                     keepCheckingInBuffer = false;
                 }
@@ -866,13 +866,13 @@ namespace BeldaZa.Support
         {
             bool bDecoded = false;
             string str = ERRORSTR;
-            int num = 0;
+            int errorCode = 0;
             int len = msg.GetLength(0);
 
             if (len >= 2)
             {
-                num = RX_Generic_Int(msg);
-                str = LookupError(num);
+                errorCode = RX_Generic_Int(msg);
+                str = LookupError(errorCode);
                  bDecoded = true;
                 PostMsgString(str, Convert.ToChar(type));
             }
@@ -918,7 +918,7 @@ namespace BeldaZa.Support
             int len = msg.GetLength(0);
             byte[] substr1 = new byte[OK_STR.Length + 1];
             byte[] substr2 = new byte[2];
-            int num = -1;
+            int value = -1;
             string str = "";
             
             if (len == (OK_STR.Length + 1 + 1) || len == (OK_STR.Length + 1 + 2))
@@ -938,18 +938,18 @@ namespace BeldaZa.Support
 
                     bDecoded = RX_Generic_Bool(substr1);
                     str = Encoding.ASCII.GetString(substr2);
-                    num = Convert.ToInt32(str);
+                    value = Convert.ToInt32(str);
                 }
                 catch (Exception)
                 {
-                    num = -1;
+                    value = -1;
                     bDecoded = false;
                 }
             }
 
             if (bDecoded)
             {
-                PostMsgBoolInt(bDecoded, num, Convert.ToChar(type));
+                PostMsgBoolInt(bDecoded, value, Convert.ToChar(type));
             }
             else
             {
@@ -966,13 +966,13 @@ namespace BeldaZa.Support
         {
             bool bDecoded = false;
             int len = msg.GetLength(0);
-            int num = -1;
+            int value = -1;
          
             if (len > 1)
             {  
-                num = RX_Generic_Int(msg);
-                PostMsgInt(num, Convert.ToChar(type));
-                if (num != -1)
+                value = RX_Generic_Int(msg);
+                PostMsgInt(value, Convert.ToChar(type));
+                if (value != -1)
                 {
                     bDecoded = true;
                 }
@@ -991,13 +991,13 @@ namespace BeldaZa.Support
         {
             bool bDecoded = false;
             int len = msg.GetLength(0);
-            double num = -1;
+            double value = -1;
 
             if (len > 1)
             {
-                num = RX_Generic_Double(msg);
-                PostMsgDouble(num, Convert.ToChar(type));
-                if (num != -1)
+                value = RX_Generic_Double(msg);
+                PostMsgDouble(value, Convert.ToChar(type));
+                if (value != -1)
                 {
                     bDecoded = true;
                 }
@@ -1017,7 +1017,6 @@ namespace BeldaZa.Support
         {
             bool bDecoded = false;
             int len = msg.GetLength(0);
-            int num = -1;
             byte[] data = new byte[2];
             int[] bins = new int[WAVE_POINTS];
             string dbg;
@@ -1029,9 +1028,7 @@ namespace BeldaZa.Support
                     data[0] = msg[1 + (i * 2)];
                     data[1] = msg[1 + ((i * 2) + 1)];
 
-                    num = BitConverter.ToInt16(data, 0);
-
-                    bins[i] = num;
+                    bins[i] = BitConverter.ToInt16(data, 0);
                 }
 
                 bDecoded = true;
@@ -1554,24 +1551,24 @@ namespace BeldaZa.Support
 
         protected void PackDataStart(ref byte[] payload, byte cmd, byte[] data)
         {
-            int num = data.GetLength(0);
+            int dataLen = data.GetLength(0);
 
-            payload = new byte[1 + num];
+            payload = new byte[1 + dataLen];
 
             payload[0] = cmd;
 
-            for (int j = 0; j < num; j++)
+            for (int j = 0; j < dataLen; j++)
             {
                 payload[0 + 1 + j] = data[j];
             }
         }
         protected void PackDataAddNextNum(ref byte[] payload, byte[] data)
         {
-            int num = data.GetLength(0);
+            int dataLen = data.GetLength(0);
             int payLen = payload.GetLength(0);
             int cnt = 0;
 
-            byte[] newArray = new byte[num+payLen+1];
+            byte[] newArray = new byte[dataLen+payLen+1];
 
             for (int i = 0; i < payLen; i++)
             {
@@ -1582,13 +1579,13 @@ namespace BeldaZa.Support
             newArray[cnt] = Convert.ToByte(',');
             cnt++;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < dataLen; i++)
             {
                 newArray[cnt] = data[i];
                 cnt++;
             }
 
-            payload = new byte[num + payLen + 1];
+            payload = new byte[dataLen + payLen + 1];
             newArray.CopyTo(payload, 0);
         }
 
