@@ -437,22 +437,22 @@ namespace BeldaZa.Support
         // this is called when trying to send bytes
         public void WriteData()
         {
-            byte[] oneByte = new byte[1];
+            byte[] data = new byte[1];
             try
             {
-                if ((_msg.ReadyToSend() == true) && (_msg.OutBuffer(ref oneByte) > 0))
+                if ((_msg.ReadyToSend() == true) && (_msg.OutBuffer(ref data) > 0))
                 {
                     // there's not much error checking we can do here as the RS232 protocol
                     // does not allow for returning any I/O error...
-                    for (int i = 0; i < oneByte.Length; i++)
+                    for (int i = 0; i < data.Length; i++)
                     {
-                        _comPort.Write(oneByte, i, 1);
+                        _comPort.Write(data, i, 1);
                     }
 
                     if (_bDebugInfo == true)
                     {
                         string s = "OUTGOING:";
-                        s += SupportFuncs.ByteToHex(oneByte);
+                        s += SupportFuncs.ByteToHex(data);
                     }
                 }
             }
