@@ -916,8 +916,8 @@ namespace BeldaZa.Support
         {
             bool bDecoded = false;
             int len = msg.GetLength(0);
-            byte[] substr1 = new byte[OK_STR.Length + 1];
-            byte[] substr2 = new byte[2];
+            byte[] okBytes = new byte[OK_STR.Length + 1];
+            byte[] valueBytes = new byte[2];
             int value = -1;
             string str = "";
             
@@ -928,16 +928,16 @@ namespace BeldaZa.Support
                     int i;
                     for (i = 0; i < OK_STR.Length + 1; i++)
                     {
-                        substr1[i] = msg[i];
+                        okBytes[i] = msg[i];
                     }
 
                     for (i = OK_STR.Length + 1; i < len; i++)
                     {
-                        substr2[i - (OK_STR.Length + 1)] = msg[i];
+                        valueBytes[i - (OK_STR.Length + 1)] = msg[i];
                     }
 
-                    bDecoded = RX_Generic_Bool(substr1);
-                    str = Encoding.ASCII.GetString(substr2);
+                    bDecoded = RX_Generic_Bool(okBytes);
+                    str = Encoding.ASCII.GetString(valueBytes);
                     value = Convert.ToInt32(str);
                 }
                 catch (Exception)
@@ -1500,7 +1500,7 @@ namespace BeldaZa.Support
         {
             byte chksum = 0x00;
             StringBuilder sb = new StringBuilder("");
-            bool b;
+            bool bMatch;
 
             for (int i = start; i < end - 1; i++)
             {
@@ -1509,7 +1509,7 @@ namespace BeldaZa.Support
 
             if (chksum == data[end - 1])
             {
-                b = true;
+                bMatch = true;
             }
             else
             {
@@ -1521,32 +1521,32 @@ namespace BeldaZa.Support
 
                 PostMsgResults(sb.ToString());
 
-                b = false;
+                bMatch = false;
             }
 
-            return b;
+            return bMatch;
 
         }
 
         protected void EncodeData(ref byte[] data)
         {
             int len = data.GetLength(0);
-            byte[] newByte = new byte[len + 1 + 1 + 1 + 1];
+            byte[] frame = new byte[len + 1 + 1 + 1 + 1];
 
-            newByte[0] = STARTCHAR;
-            data.CopyTo(newByte, 1);
-            newByte[len + 1] = FINISHCHAR;
+            frame[0] = STARTCHAR;
+            data.CopyTo(frame, 1);
+            frame[len + 1] = FINISHCHAR;
 
             if (_bOutDebugInfo)
             {
-                string dbg = Encoding.ASCII.GetString(newByte);
+                string dbg = Encoding.ASCII.GetString(frame);
                 PostMsgResults(dbg);
             }
 
-            newByte[len + 1 + 1] = MakeCheckSum(newByte, len + 1 + 1);
-            newByte[len + 1 + 1 + 1] = TERMCHAR;
+            frame[len + 1 + 1] = MakeCheckSum(frame, len + 1 + 1);
+            frame[len + 1 + 1 + 1] = TERMCHAR;
 
-            data = newByte;
+            data = frame;
         }
 
         protected void PackDataStart(ref byte[] payload, byte cmd, byte[] data)
