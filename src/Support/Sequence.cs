@@ -255,31 +255,31 @@ namespace BeldaZa.Support {
         // Sequence XML read operations
         public void XMLRead(XmlNode SeriesNode)
         {
-            string temp, val;
+            string name, innerText;
             int i = -1;
             int chan = 0;
 
             //Sequence number embedded, match
-            val = SeriesNode.Attributes.GetNamedItem(NUM_STR).InnerText;
-            if (Num != Convert.ToInt32(val)) {
+            innerText = SeriesNode.Attributes.GetNamedItem(NUM_STR).InnerText;
+            if (Num != Convert.ToInt32(innerText)) {
                 throw new Exception("Failed xml read, Seq Num match");
             }
 
             foreach (XmlNode node in SeriesNode.ChildNodes) {
                 //Channel-----------
                 if (node.ChildNodes.Count > 1) {
-                    val = node.Attributes.GetNamedItem(NUM_STR).InnerText;
-                    i = Convert.ToInt32(val);
+                    innerText = node.Attributes.GetNamedItem(NUM_STR).InnerText;
+                    i = Convert.ToInt32(innerText);
                     if (i != chan + 1 || chan >= Message.SEQ_CH_CNT) {
                         throw new Exception("Failed xml read, Sequence [channel number failed match]");
                     }
                     foreach (XmlNode subnode in node.ChildNodes) {
-                        temp = subnode.Name;
-                        val = subnode.InnerText;
-                        if (temp == ONTIME_STR) {
-                            _iOnTime[chan] = Convert.ToInt32(val);
-                        } else if (temp == OFFTIME_STR) {
-                            _iOffTime[chan] = Convert.ToInt32(val);
+                        name = subnode.Name;
+                        innerText = subnode.InnerText;
+                        if (name == ONTIME_STR) {
+                            _iOnTime[chan] = Convert.ToInt32(innerText);
+                        } else if (name == OFFTIME_STR) {
+                            _iOffTime[chan] = Convert.ToInt32(innerText);
                         } else {
                             throw new Exception("Failed xml read in Sequence, unkown item in channel data");
                         }
@@ -288,16 +288,16 @@ namespace BeldaZa.Support {
                     chan++;
                 } else {
                     //Header parameters
-                    temp = node.Name;
-                    val = node.InnerText;
-                    if (temp == RUNS_STR) {
-                        Runs = Convert.ToInt32(val);
-                    } else if (temp == CYCLE_STR) {
-                        CycleTime = Convert.ToInt32(val);
-                    } else if (temp == ON_STR) {
-                        OnOff = Convert.ToBoolean(val);
-                    } else if (temp == TEXT_STR) {
-                        Description = val;
+                    name = node.Name;
+                    innerText = node.InnerText;
+                    if (name == RUNS_STR) {
+                        Runs = Convert.ToInt32(innerText);
+                    } else if (name == CYCLE_STR) {
+                        CycleTime = Convert.ToInt32(innerText);
+                    } else if (name == ON_STR) {
+                        OnOff = Convert.ToBoolean(innerText);
+                    } else if (name == TEXT_STR) {
+                        Description = innerText;
                     } else {
                         throw new Exception("Failed xml read in Sequence, unknown item in header");
                     }

@@ -338,8 +338,8 @@ namespace BeldaZa.Support {
         // Read the xml file
         public bool XMLRead(string file, bool bPrompt)
         {
-            string temp = "???";
-            string val = "???";
+            string name = "???";
+            string innerText = "???";
             int i = 0;
             string xmlerr = "[TTL File level error] ";
 
@@ -363,16 +363,16 @@ namespace BeldaZa.Support {
                     }//Header parameters
                     else
                     {
-                        temp = node.Name;
-                        val = node.InnerText;
-                        if (temp == DATE_STR) {
-                            _date = DateTime.Parse(val);
-                        } else if (temp == FILE_STR) {
-                            FileName = val;
-                        } else if (temp == TEXT_STR) {
-                            Description = val;
-                        } else if (temp == RUNS_STR) {
-                            Runs = Convert.ToInt32(val);
+                        name = node.Name;
+                        innerText = node.InnerText;
+                        if (name == DATE_STR) {
+                            _date = DateTime.Parse(innerText);
+                        } else if (name == FILE_STR) {
+                            FileName = innerText;
+                        } else if (name == TEXT_STR) {
+                            Description = innerText;
+                        } else if (name == RUNS_STR) {
+                            Runs = Convert.ToInt32(innerText);
                         } else {
                             throw new Exception(xmlerr + "Failed xml read in Series");
                         }
@@ -393,14 +393,14 @@ namespace BeldaZa.Support {
          // Sequence XML read operations
          public void XMLRead(System.Xml.XmlNode SeriesNode)
         {		
-            string temp, val;
+            string name, innerText;
 		    int i=-1;
             int iSeqNum =-1;
             int chan = 0;
 
             //Sequence number match
-            val = SeriesNode.Attributes.GetNamedItem(NUM_STR).InnerText;
-            iSeqNum = Convert.ToInt32(val);
+            innerText = SeriesNode.Attributes.GetNamedItem(NUM_STR).InnerText;
+            iSeqNum = Convert.ToInt32(innerText);
             //Sequence number embedded, match
             if (Num != iSeqNum) {
                 throw new Exception("Failed xml read, Seq Num match");
@@ -412,19 +412,19 @@ namespace BeldaZa.Support {
                     if (node.ChildNodes.Count > 1)
                     {
                         //Number value of channel
-                        val = node.Attributes.GetNamedItem(NUM_STR).InnerText;
-                        i = Convert.ToInt32(val);
+                        innerText = node.Attributes.GetNamedItem(NUM_STR).InnerText;
+                        i = Convert.ToInt32(innerText);
                         if (i != chan + 1) {
                             throw new Exception("Failed xml read, Sequence [channel number failed match]");
                         }
                         foreach (XmlNode subnode in node.ChildNodes)
                         {	
-                            temp = subnode.Name;
-					        val = subnode.InnerText;
-                            if (temp == ONTIME_STR) {
-                                _iOnTime[chan] = Convert.ToInt32(val);
-                            } else if (temp == OFFTIME_STR) {
-                                _iOffTime[chan] = Convert.ToInt32(val);
+                            name = subnode.Name;
+					        innerText = subnode.InnerText;
+                            if (name == ONTIME_STR) {
+                                _iOnTime[chan] = Convert.ToInt32(innerText);
+                            } else if (name == OFFTIME_STR) {
+                                _iOffTime[chan] = Convert.ToInt32(innerText);
                             } else {                            
                                 throw new Exception("Failed xml read in Sequence, unkown item in channel data");
 
@@ -437,16 +437,16 @@ namespace BeldaZa.Support {
                     }//Header parameters
                     else
                     {
-                        temp = node.Name;
-					    val = node.InnerText;
-                        if (temp == RUNS_STR) {
-                            Runs = Convert.ToInt32(val);
-                        } else if (temp == CYCLE_STR) {
-                            CycleTime = Convert.ToInt32(val);
-                        } else if (temp == ON_STR) {
-                            OnOff = Convert.ToBoolean(val);
-                        } else if (temp == TEXT_STR) {
-                            Description = val;
+                        name = node.Name;
+					    innerText = node.InnerText;
+                        if (name == RUNS_STR) {
+                            Runs = Convert.ToInt32(innerText);
+                        } else if (name == CYCLE_STR) {
+                            CycleTime = Convert.ToInt32(innerText);
+                        } else if (name == ON_STR) {
+                            OnOff = Convert.ToBoolean(innerText);
+                        } else if (name == TEXT_STR) {
+                            Description = innerText;
                         } else {
                             throw new Exception("Failed xml read in Sequence, unknown item in header");
                         }
