@@ -319,16 +319,16 @@ namespace BeldaZa.Support {
         }
 
         // setup for a random, valid sequence
-        public void Randomize(Random rnd1)
+        public void Randomize(Random rnd)
         {
-            OnOff = rnd1.NextDouble() > 0.5;
-            Runs = rnd1.Next(_config.SeqRunMin, _config.SeqRunMax + 1);
-            CycleTime = rnd1.Next(_config.CycleMin, _config.CycleMax + 1);
+            OnOff = rnd.NextDouble() > 0.5;
+            Runs = rnd.Next(_config.SeqRunMin, _config.SeqRunMax + 1);
+            CycleTime = rnd.Next(_config.CycleMin, _config.CycleMax + 1);
             //per-channel setup, pulses end within the cycle
             for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
-                int dur = rnd1.Next(_config.DurationMin, Math.Min(_config.DurationMax, CycleTime) + 1);
-                if (rnd1.NextDouble() > 0.5 && dur < CycleTime) {
-                    _iOnTime[i] = rnd1.Next(_config.OnMin, Math.Min(_config.OnMax, CycleTime - dur) + 1);
+                int dur = rnd.Next(_config.DurationMin, Math.Min(_config.DurationMax, CycleTime) + 1);
+                if (rnd.NextDouble() > 0.5 && dur < CycleTime) {
+                    _iOnTime[i] = rnd.Next(_config.OnMin, Math.Min(_config.OnMax, CycleTime - dur) + 1);
                     _iOffTime[i] = _iOnTime[i] + dur;
                 } else {
                     _iOnTime[i] = 0;
