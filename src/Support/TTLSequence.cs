@@ -490,38 +490,38 @@ namespace BeldaZa.Support {
         }
 
         // setup for a random TTL sequence
-        public void Randomize(Random rnd1)
+        public void Randomize(Random rnd)
         {
             bool bOn= true;
             //Randomly pick on/offi
-            if (rnd1.NextDouble() > 0.5) {
+            if (rnd.NextDouble() > 0.5) {
                 OnOff = true;
             } else {
                 OnOff = false;
             }
-            Runs = rnd1.Next(3000);
+            Runs = rnd.Next(3000);
             //cell cycle time, min cycle time 1000usec
-            CycleTime = Convert.ToInt32(_config.CycleMax * rnd1.NextDouble());
+            CycleTime = Convert.ToInt32(_config.CycleMax * rnd.NextDouble());
             if (CycleTime < 1000) {
                 CycleTime = 1000;
             }
             //per-channel setup
             for (int i = 0; i < Message.SEQ_CH_CNT; i++) {
-                if (rnd1.NextDouble() > 0.5) {
+                if (rnd.NextDouble() > 0.5) {
                     bOn = true;
                 } else {
                     bOn = false;
                 }
                 if (bOn) {
-                    _iOnTime[i] = Convert.ToInt32(CycleTime * rnd1.NextDouble());
-                    _iOffTime[i] = rnd1.Next(_config.DurationMin, _config.DurationMax) + _iOnTime[i];
+                    _iOnTime[i] = Convert.ToInt32(CycleTime * rnd.NextDouble());
+                    _iOffTime[i] = rnd.Next(_config.DurationMin, _config.DurationMax) + _iOnTime[i];
                     //avoid pulses that extend for more than a cycle, max off of cycletmie -100
                     if (_iOffTime[i] >= CycleTime - 100) {
-                        _iOnTime[i] = rnd1.Next(100);
-                        _iOffTime[i] = rnd1.Next(_config.DurationMin, _config.DurationMax) + _iOnTime[i];
+                        _iOnTime[i] = rnd.Next(100);
+                        _iOffTime[i] = rnd.Next(_config.DurationMin, _config.DurationMax) + _iOnTime[i];
                     }
                 } else {
-                    _iOnTime[i] = rnd1.Next(800);
+                    _iOnTime[i] = rnd.Next(800);
                     _iOffTime[i] = 0;
                 }
             }
