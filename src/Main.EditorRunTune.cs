@@ -289,14 +289,14 @@ namespace BeldaZa {
 
             ListViewHitTestInfo hitTest = lvSequence.HitTest(e.X, e.Y);
             _LV_Index = -1;
-            foreach (ListViewItem item1 in lvSequence.Items) {
+            foreach (ListViewItem item in lvSequence.Items) {
                 iSel++;
-                if (item1.Selected) {
+                if (item.Selected) {
                     // Determine subitem clicked
-                    for (i = 0; i < item1.SubItems.Count; i++) {
-                        if ((hitTest.SubItem.Text == item1.SubItems[i].Text) && (hitTest.SubItem.Tag == item1.SubItems[i].Tag)) {
+                    for (i = 0; i < item.SubItems.Count; i++) {
+                        if ((hitTest.SubItem.Text == item.SubItems[i].Text) && (hitTest.SubItem.Tag == item.SubItems[i].Tag)) {
                             _LV_selCol = i;
-                            _LV_selText = item1.SubItems[i].Text;
+                            _LV_selText = item.SubItems[i].Text;
 
                             if (_LV_selCol == 0) {
                                 _LV_Index = iSel;
