@@ -732,8 +732,8 @@ namespace BeldaZa.Testing
         private void DecodeThisOk(byte type)
         {
             byte[] buffer = new byte[5];
-            byte[] num = Encoding.ASCII.GetBytes(OK_STR);
-            PackDataStart(ref buffer, type, num);
+            byte[] ok = Encoding.ASCII.GetBytes(OK_STR);
+            PackDataStart(ref buffer, type, ok);
             EncodeData(ref buffer);
             InBuffer(buffer);
             RX_Process();
