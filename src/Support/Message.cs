@@ -1393,15 +1393,15 @@ namespace BeldaZa.Support
         {
             byte[] cmd = new byte[1];
             byte[] data = new byte[2];
-            int num = 0;
+            int onOff = 0;
 
             if (On.Length != SEQ_MAX_CNT)
                 return;
 
             for (int i = 0; i < SEQ_MAX_CNT; i++)
             {
-                num = (On[i]) ? 1 : 0;
-                data = Encoding.ASCII.GetBytes(num.ToString());
+                onOff = (On[i]) ? 1 : 0;
+                data = Encoding.ASCII.GetBytes(onOff.ToString());
 
                 if (i == 0)
                     PackDataStart(ref cmd, HEADER_Z, data);
