@@ -1167,7 +1167,7 @@ namespace BeldaZa
 				if ((i%10)==0) s += "\t";
 
 				s += (seqs[i] == true) ? "1" : "0";				
-                s += (((i%10)==9)) ?
+                s += ((i%10)==9) ?
                     System.Environment.NewLine : ",";
 
                 Sequence seq = _Series.GetSeq(i);

@@ -261,7 +261,7 @@ namespace BeldaZa.Support
             double min = _dTuningData.Min();
 
             if (min >= 0) min = 0;
-            double DeltaForWaveformBelowZero = (((min ) / 100d) * 100d ) - 100;     // find how far below zero,,, and add 100
+            double DeltaForWaveformBelowZero = ((min / 100d) * 100d) - 100;     // find how far below zero,,, and add 100
             double DeltaForWaveformAboveZero = (((max * 1.2) / 100d) * 100d) + 100; // find how much above top,,, and add 100
 
             if (max > _dOldTuneMaxRange)
@@ -373,19 +373,19 @@ namespace BeldaZa.Support
             e.Graphics.DrawLine(drawPen, p1, p2);
 
             p1.X = WaveformX;
-            p1.Y = WaveformY + (int)(((MaxValue - _iTuneHighValue)) / scaley);
+            p1.Y = WaveformY + (int)((MaxValue - _iTuneHighValue) / scaley);
             p2.X = WaveformX + 12;
-            p2.Y = WaveformY + (int)(((MaxValue - _iTuneHighValue)) / scaley);
+            p2.Y = WaveformY + (int)((MaxValue - _iTuneHighValue) / scaley);
             e.Graphics.DrawLine(drawPen, p1, p2);
 
             p1.X = WaveformX + width;
-            p1.Y = WaveformY + (int)(((MaxValue - _iTuneHighValue)) / scaley);
+            p1.Y = WaveformY + (int)((MaxValue - _iTuneHighValue) / scaley);
             p2.X = WaveformX + width - 12;
-            p2.Y = WaveformY + (int)(((MaxValue - _iTuneHighValue)) / scaley);
+            p2.Y = WaveformY + (int)((MaxValue - _iTuneHighValue) / scaley);
             e.Graphics.DrawLine(drawPen, p1, p2);
 
-            _iTuneZeroY = WaveformY - 15 + (int)((MaxValue / scaley)) + 8;
-            _iTuneHighY = WaveformY - 15 + (int)(((MaxValue - _iTuneHighValue)) / scaley) + 8;
+            _iTuneZeroY = WaveformY - 15 + (int)(MaxValue / scaley) + 8;
+            _iTuneHighY = WaveformY - 15 + (int)((MaxValue - _iTuneHighValue) / scaley) + 8;
             }
 
         public void TestingOnly_FireNewTune()
@@ -395,7 +395,7 @@ namespace BeldaZa.Support
             int lag = 20;
             int oMax = 1000 + (int)((testRnd.NextDouble() - 0.50) * 20);
             int oMin = (int)((testRnd.NextDouble() - 0.50) * 100);
-            double oShoot = (testRnd.NextDouble());
+            double oShoot = testRnd.NextDouble();
             int[] waveform = TestingOnly_ComputeNewWaveform(actualRiseTime, lag, oMax, oMin, oShoot);
 
             _main.PostMsgWaveform(waveform);
@@ -404,11 +404,11 @@ namespace BeldaZa.Support
         private int[] TestingOnly_ComputeNewWaveform(int rise, int lag, int max, int min, double oShoot)
             {
             int[] dArray = new int[_points];
-            int overShootLength = (int)(((_points - LEADING_ZERO_AVERAGE - (lag + rise))) * 0.5);
+            int overShootLength = (int)((_points - LEADING_ZERO_AVERAGE - (lag + rise)) * 0.5);
 
             if (overShootLength < 0)
                 overShootLength = 0;
-            int i, j;
+            int i;
             for (i = 0; i < lag; i++)
                 dArray[i] = min + (int)((testRnd.NextDouble() - 0.50) * 20);
 
