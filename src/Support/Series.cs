@@ -218,8 +218,7 @@ namespace BeldaZa.Support
                 }
                 for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
                 {
-                    sequence = _Seqs[i];
-                    sequence.Changed = true;
+                    _Seqs[i].Changed = true;
                 }
                 _bChanged = true;
             }
@@ -254,14 +253,13 @@ namespace BeldaZa.Support
 
         public bool DownloadComplete()
         {
-            bool bValid = false;
             for (int i = 0; i < Message.SEQ_MAX_CNT; i++)
             {
                 Sequence sequence = _Seqs[i];
                 sequence.Changed = false;
                 _bOnOff[i] = sequence.OnOff;
             }
-            bValid = this.Validate();
+            bool bValid = this.Validate();
             if (!bValid)
             {
                 Description = "INVALID DOWNLOAD";
