@@ -372,9 +372,9 @@ namespace BeldaZa.Support
                             {
                                 if (inBufferPos + 2 < inBuffer.GetLength(0))
                                 {
-                                    if (inBuffer[(inBufferPos + 2)] == TERMCHAR)
+                                    if (inBuffer[inBufferPos + 2] == TERMCHAR)
                                     {
-                                        endPos = (inBufferPos + 2);
+                                        endPos = inBufferPos + 2;
                                         state = ParseState.VerifyCheckSum;
                                     }
                                 }
@@ -728,7 +728,6 @@ namespace BeldaZa.Support
             byte[] substr;
             int msgLength = msg.GetLength(0);
             int len = msgLength;
-            int cnt;
             string strInt = ERRORSTR;
 
             if (len <= pos)
@@ -749,17 +748,15 @@ namespace BeldaZa.Support
                 }
 
                 substr = new byte[len - pos];
-                cnt = 0;
-                for (int i = 0; i < (len - pos); i++)
+                for (int i = 0; i < len - pos; i++)
                 {
-                    substr[(cnt)] = msg[i + pos];
-                    cnt++;
+                    substr[i] = msg[i + pos];
                 }
 
                 strInt = Encoding.ASCII.GetString(substr);
                 res = Convert.ToInt32(strInt);
 
-                pos = (len + 1);//,=1 crtl 
+                pos = len + 1;//,=1 crtl 
             }
             catch (Exception e)
             {
@@ -776,7 +773,6 @@ namespace BeldaZa.Support
             byte[] substr;
             int msgLength = msg.GetLength(0);
             int len = msgLength;
-            int cnt;
             string str = ERRORSTR;
             var ci = new System.Globalization.CultureInfo("en-US");
 
@@ -799,17 +795,15 @@ namespace BeldaZa.Support
                 }
 
                 substr = new byte[len - pos];
-                cnt = 0;
-                for (int i = 0; i < (len - pos); i++)
+                for (int i = 0; i < len - pos; i++)
                 {
-                    substr[(cnt)] = msg[i + pos];
-                    cnt++;
+                    substr[i] = msg[i + pos];
                 }
 
                 str = Encoding.ASCII.GetString(substr);
                 res = Convert.ToDouble(str, ci);
 
-                pos = (len + 1);//,=1 crtl 
+                pos = len + 1;//,=1 crtl 
             }
             catch (Exception e)
             {
@@ -1514,7 +1508,7 @@ namespace BeldaZa.Support
             else
             {
                 sb.AppendFormat("ERROR CHECKSUM: Actual=");
-                sb.AppendFormat("{0:x2}", data[(end - 1)]);
+                sb.AppendFormat("{0:x2}", data[end - 1]);
 
                 sb.AppendFormat(", Desired=");
                 sb.AppendFormat("{0:x2}", chksum);
