@@ -69,7 +69,7 @@ namespace BeldaZa.Support
             int cycleTime     = SeqRunning.CycleTime;
             int[] onTime      = SeqRunning.OnTimes();
             int[] offTime     = SeqRunning.OffTimes();
-            double scale      = ((cycleTime * 1d) / (boxWidth));
+            double scale      = ((cycleTime * 1d) / boxWidth);
 
             for (i = 0; i < Message.SEQ_CH_CNT; i++)
                 {

@@ -598,9 +598,8 @@ namespace BeldaZa.Testing
             RX_Process();
 
             data = new byte[1];
-            string badText = "9XO";
             byte[] ok = Encoding.ASCII.GetBytes(OK_STR);
-            byte[] bad = Encoding.ASCII.GetBytes(badText);
+            byte[] bad = Encoding.ASCII.GetBytes("9XO");
 
             PackDataStart(ref data, HEADER_R, ok);
             EncodeData(ref data);
