@@ -939,7 +939,7 @@ namespace BeldaZa
 
 			if (_iSequenceRequest != (seqnum-1))
 			{
-				errstr = "SEQ FETCH FAILURE PostMsgGetSequence: Got=" + ((seqnum-1).ToString()) + ", Desired=" + _iSequenceRequest.ToString();
+				errstr = "SEQ FETCH FAILURE PostMsgGetSequence: Got=" + (seqnum-1).ToString() + ", Desired=" + _iSequenceRequest.ToString();
                 PostResults(errstr);
                 Trace.WriteLine(errstr);
                 _iSequenceRequest = seqnum - 1;     // resync of sort

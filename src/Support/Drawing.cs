@@ -172,7 +172,7 @@ namespace BeldaZa.Support
                     post += _dTuningData[i];
                 post = post / BACK_AREA_AVERAGE;
 
-                for (i = RISE_SEARCH_START; i < (iStopIndex); i++)
+                for (i = RISE_SEARCH_START; i < iStopIndex; i++)
                     {
                     if (startB4rise == 0 && _dTuningData[i] >= (int)(post * 0.10))
                         startB4rise = i;
